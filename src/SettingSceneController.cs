@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SettingSceneController : MonoBehaviour {
+
+	void Start () {
+		// Sliders start from the stored volumes; values outside a slider's range are clamped by
+		// the Slider.
+		transform.Find("Sound").GetComponent<Slider>().value = ThroughSceneVariables.g_fSoundVolume;
+		transform.Find("SoundFX").GetComponent<Slider>().value = ThroughSceneVariables.g_fSoundFXVolume;
+	}
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps the AudioSource volume in step with the shared sound-effect volume, writing it only when
+/// it changes.
+/// </summary>
+public class SoundFXVolumeController : MonoBehaviour
+{
+    private float m_fVolume;
+    private AudioSource m_asAudioSource;
+
+    void Start ()
+    {
+        m_asAudioSource = gameObject.GetComponent<AudioSource>();
+        m_fVolume = ThroughSceneVariables.g_fSoundFXVolume;
+        m_asAudioSource.volume = m_fVolume;
+    }
+    
+    void Update ()
+    {
+        if (m_fVolume != ThroughSceneVariables.g_fSoundFXVolume)
+        {
+            m_fVolume = ThroughSceneVariables.g_fSoundFXVolume;
+            m_asAudioSource.volume = m_fVolume;
+        }
+    }
+}
