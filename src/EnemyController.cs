@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Advertisements;
-using UnityEngine.Purchasing;
-using Stores;
 using System;
 
 /// <summary>
@@ -409,7 +407,7 @@ public class EnemyController : MonoBehaviour {
 		if (p_goDestination.GetComponent<MCController> () != null) {
 			p_goDestination.GetComponent<MCController> ().TakeDamage (m_nDamageAttack);
 			//bullet fx
-			if (m_fMonsterFXCounter < Time.time) {
+			if (m_bHasMonsterFX && m_fMonsterFXCounter < Time.time) {
 				float fDistanceX = gameObject.transform.position.x - m_goCharacter.transform.position.x;
 				bool bDirection = (fDistanceX < 0) ? true : false;
 				p_goDestination.GetComponent<MCController> ().TakeMonsterFX (m_dbMonsterFX, bDirection);

@@ -42,13 +42,13 @@ public class ItemInfoController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Bonus = base × ((1 + UpIncrease/100)^(UpLevel−1) − 1); with Damage 10, 10% and level 3 it is
-	/// 10 × (1.21 − 1) = 2.1. Level 1 gives +0.0.
+	/// Bonus = base × ((1 + UpIncrease/100)^UpLevel − 1); with Damage 10, 10% and level 2 it is
+	/// 10 × (1.21 − 1) = 2.1. Level 0 gives +0.0.
 	/// </summary>
 	private void DisplayData ()
 	{
 		float _fCumulative = 1.0f;
-		for (var i = 1; i < m_dbItemDamage.UpLevel; i++) {
+		for (var i = 0; i < m_dbItemDamage.UpLevel; i++) {
 			_fCumulative *= (1.0f + m_dbItemDamage.UpIncrease / 100.0f);
 		}
 		float _fResult = 0;
@@ -58,7 +58,7 @@ public class ItemInfoController : MonoBehaviour
 		transform.Find ("ValueDamage").GetComponent<Text> ().text = "+" + _fResult.ToString ("F1");
 
 		_fCumulative = 1.0f;
-		for (var i = 1; i < m_dbItemArmor.UpLevel; i++) {
+		for (var i = 0; i < m_dbItemArmor.UpLevel; i++) {
 			_fCumulative *= (1.0f + m_dbItemArmor.UpIncrease / 100.0f);
 		}
 		_fResult = m_dbItemArmor.Armor * (_fCumulative - 1.0f);
@@ -67,7 +67,7 @@ public class ItemInfoController : MonoBehaviour
 		transform.Find ("ValueHP").GetComponent<Text> ().text = "+" + _fResult.ToString ("F1");
 
 		_fCumulative = 1.0f;
-		for (var i = 1; i < m_dbItemSpeed.UpLevel; i++) {
+		for (var i = 0; i < m_dbItemSpeed.UpLevel; i++) {
 			_fCumulative *= (1.0f + m_dbItemSpeed.UpIncrease / 100.0f);
 		}
 		_fResult = m_dbItemSpeed.Speed * (_fCumulative - 1.0f);

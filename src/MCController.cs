@@ -119,9 +119,9 @@ public class MCController : MonoBehaviour
 		if (goDatabase.GetComponent<ItemDbLoader>())
 		{
 			InventoryDb[] arInventoryDb = goDatabase.GetComponent<InventoryDbLoader>().m_oInventoryDbList.InventoryDbList;
-			ItemDb[] arItemDb = goDatabase.GetComponent<ItemDbLoader>().m_oItemDbList.ItemDbList;
+			ItemDb[] arItemDbList = goDatabase.GetComponent<ItemDbLoader>().m_oItemDbList.ItemDbList;
 			m_bHasItem = false;
-			foreach (ItemDb itemDb in arItemDb)
+			foreach (ItemDb itemDb in arItemDbList)
 			{
 				if (itemDb.IDItem == ThroughSceneVariables.g_nIDItemEquiped)
 				{

@@ -45,7 +45,7 @@ public class MCSoundController : MonoBehaviour
 
     public void PlaySoundAmmoHarras()
     {
-        m_asAudioSource.PlayOneShot(g_acSkillDamage);
+        m_asAudioSource.PlayOneShot(g_acAmmoHarras);
     }
 
     public void PlaySoundAmmoSlow()

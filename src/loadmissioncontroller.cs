@@ -150,9 +150,9 @@ public class LoadMissionController : MonoBehaviour {
                             }
                         }
 
-                        // Seconds shown round up via the +1, so 59.4 left reads 00:00 for minutes
-                        // and 00 for seconds, while 58.4 reads 00:59.
-                        g_goTimeleft.GetComponent<Text>().text    = ((int)(g_fTimeLeft)/60).ToString("D2") + ":" + ((int)(g_fTimeLeft + 1)%60).ToString("D2");
+                        // Shown rounded up to the whole second, so 59.4 left reads 01:00 and 58.4
+                        // reads 00:59.
+                        g_goTimeleft.GetComponent<Text>().text    = ((int)(g_fTimeLeft + 1)/60).ToString("D2") + ":" + ((int)(g_fTimeLeft + 1)%60).ToString("D2");
 
                         // When time runs out a survive mission is won and any other goal is lost.
                         if(g_fTimeLeft == 0) {

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+// Loads the daily rewards.
+public class DailyRewardDbLoader : MonoBehaviour
+{
+    public DailyRewardDbs m_oDailyRewardDbList;
+
+    void Awake ()
+    {
+        m_oDailyRewardDbList = DbFile.Load<DailyRewardDbs>("DailyRewardDbs.xml");
+    }
+}
