@@ -132,6 +132,29 @@ namespace UnityEngine
             return lsObjects;
         }
 
+        /// <summary>The first active object of the scene, depth first, that matches.</summary>
+        internal static GameObject FindInScene(Func<GameObject, bool> p_fnMatch)
+        {
+            foreach (GameObject goRoot in m_lsRoots.ToList())
+            {
+                GameObject goFound = FindBelow(goRoot, p_fnMatch);
+                if (goFound != null) return goFound;
+            }
+            return null;
+        }
+
+        private static GameObject FindBelow(GameObject p_go, Func<GameObject, bool> p_fnMatch)
+        {
+            if (p_go.m_bDestroyed || !p_go.m_bActiveSelf) return null;
+            if (p_fnMatch(p_go)) return p_go;
+            foreach (Transform tfChild in p_go.transform.m_lsChildren)
+            {
+                GameObject goFound = FindBelow(tfChild.gameObject, p_fnMatch);
+                if (goFound != null) return goFound;
+            }
+            return null;
+        }
+
         private static void Collect(GameObject p_go, bool p_bActiveOnly, List<GameObject> p_lsObjects)
         {
             if (p_go.m_bDestroyed || (p_bActiveOnly && !p_go.m_bActiveSelf)) return;

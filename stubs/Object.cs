@@ -145,12 +145,12 @@ namespace UnityEngine
 
         public static GameObject Find(string p_sName)
         {
-            return Host.SceneObjects(true).FirstOrDefault(go => go.name == p_sName);
+            return Host.FindInScene(go => go.name == p_sName);
         }
 
         public static GameObject FindGameObjectWithTag(string p_sTag)
         {
-            return Host.SceneObjects(true).FirstOrDefault(go => go.tag == p_sTag);
+            return Host.FindInScene(go => go.tag == p_sTag);
         }
 
         public static GameObject[] FindGameObjectsWithTag(string p_sTag)
