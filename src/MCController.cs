@@ -426,7 +426,7 @@ public class MCController : MonoBehaviour
 		}
 
 		GameObject goAttackObject = Instantiate(g_goBullet, this.transform.Find("Gun").Find("BulletPoint").transform.position, Quaternion.identity);
-		goAttackObject.GetComponent<BulletController>().SetupBullet(g_fDamage);
+		goAttackObject.GetComponent<BulletController>().SetupBullet(m_fCurrentDamage);
 
 		bool bIsAmmoFX = false;
 		// The ammo effect is available once its cooldown has passed. Skill shots use it without
@@ -808,11 +808,12 @@ public class MCController : MonoBehaviour
 			this.transform.Find("Blur").GetComponent<MakeBlurOnSpeed>().MakeBlur();
 		}
 		else {
-			// After the skill ends, speed is lowered only if it is above base, so an active slow
-			// is left in place.
-			if (m_fCurrentMovementSpeed > m_fMovementSpeed) {
+			// When the skill ends, speed is lowered once, only if it is above base, so an active
+			// slow stays in place and a later item boost is not undone.
+			if (m_fSkillSpeedDurationCounter > 0 && m_fCurrentMovementSpeed > m_fMovementSpeed) {
 				m_fCurrentMovementSpeed = m_fMovementSpeed;
 			}
+			m_fSkillSpeedDurationCounter = 0;
 
 			this.transform.Find("Blur").GetComponent<MakeBlurOnSpeed>().StopBlur();
 			this.transform.Find("Blur").gameObject.SetActive(false);
@@ -842,14 +843,17 @@ public class MCController : MonoBehaviour
 			for (int idx = 1; idx <= m_dbSkillArmor.UpLevel; idx ++) {
 				fEnhance = fEnhance * (1 + ((float)m_dbSkillArmor.UpIncrease / 100));
 			}
-			// Armor is rebuilt from base each tick. When the skill is off it is forced back to
-			// base, which overwrites any item armor bonus.
+			// Armor is rebuilt from base each tick, and put back to base once when the skill ends,
+			// so a later item armor bonus is not undone.
 			m_fCurrentArmor = m_fArmor + (m_dbSkillArmor.ArmorUp * fEnhance);
 
 			this.transform.Find("Shield").gameObject.SetActive(true);
 		}
 		else {
-			m_fCurrentArmor = m_fArmor;
+			if (m_fSkillArmorDurationCounter > 0) {
+				m_fCurrentArmor = m_fArmor;
+			}
+			m_fSkillArmorDurationCounter = 0;
 			this.transform.Find("Shield").gameObject.SetActive(false);
 		}
 		if (fArmorDuration > 0) {
@@ -920,5 +924,8 @@ public class MCController : MonoBehaviour
 		m_animatorMC.SetBool("bIsDead", false);
 		this.transform.Find("Gun").gameObject.SetActive(true);
 		this.transform.Find("Wheels").gameObject.SetActive(true);
+		if (this.transform.Find("Saw")) {
+			this.transform.Find("Saw").gameObject.SetActive(true);
+		}
 	}
 }
