@@ -32,7 +32,7 @@ public class MissionListLoader : MonoBehaviour
             Destroy(tfChild.gameObject);
         }
 
-        bool bIsSelected = false;
+        GameObject goSelected = null;
 
         foreach (LevelDb oLevel in dbLevelList)
         {
@@ -54,16 +54,21 @@ public class MissionListLoader : MonoBehaviour
                                 goInstance.transform.Find("Completed").gameObject.SetActive(true);
                             }
 
-                            // Preselects the first mission not yet done, in list order.
-                            if (!bIsSelected && oMission.MissionStatus == 0)
+                            // Preselects the first mission not yet done, in list order, once the
+                            // list is built so that every other entry shrinks.
+                            if (!goSelected && oMission.MissionStatus == 0)
                             {
-                                goInstance.GetComponent<MissionPrefabController>().SelectMission();
-                                bIsSelected = true;
+                                goSelected = goInstance;
                             }
                         }
                     }
                 }
             }
+        }
+
+        if (goSelected)
+        {
+            goSelected.GetComponent<MissionPrefabController>().SelectMission();
         }
 
         g_goTitle.GetComponent<Text>().text = "Day " + ThroughSceneVariables.g_nIDLevel;
