@@ -14,11 +14,10 @@ namespace UnityEngine
         public Vector2 velocity;
         public RigidbodyType2D bodyType;
         public float gravityScale = 1f;
-        public float mass = 1f;
 
         public void AddForce(Vector2 p_v2Force)
         {
-            velocity += p_v2Force * (Host.FixedStep / mass);
+            velocity += p_v2Force * Host.FixedStep;
         }
     }
 
@@ -65,13 +64,11 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public bool isPlaying;
         /// <summary>For the host's part: every clip played, in order.</summary>
         public List<AudioClip> playedClips = new List<AudioClip>();
 
         public void Play()
         {
-            isPlaying = true;
             playedClips.Add(clip);
         }
 

@@ -26,7 +26,6 @@ namespace UnityEngine
         internal static readonly List<AsyncOperation> m_lsOperations = new List<AsyncOperation>();
         private static readonly List<Pending> m_lsDestroys = new List<Pending>();
         private static readonly Dictionary<(Type, string), MethodInfo> m_dicMethods = new Dictionary<(Type, string), MethodInfo>();
-        internal static readonly HashSet<KeyCode> m_setHeld = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> m_setDown = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> m_setUp = new HashSet<KeyCode>();
         internal static double m_dTime;
@@ -36,7 +35,6 @@ namespace UnityEngine
         public static void Reset(int p_nSeed = 1)
         {
             Clear();
-            m_setHeld.Clear();
             m_setDown.Clear();
             m_setUp.Clear();
             m_dTime = m_dFixedTime = 0;
@@ -68,13 +66,11 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode p_eKey)
         {
-            m_setHeld.Add(p_eKey);
             m_setDown.Add(p_eKey);
         }
 
         public static void ReleaseKey(KeyCode p_eKey)
         {
-            m_setHeld.Remove(p_eKey);
             m_setUp.Add(p_eKey);
         }
 
@@ -302,7 +298,7 @@ namespace UnityEngine
             goCopy.layer = p_goSource.layer;
             goCopy.m_bActiveSelf = p_goSource.m_bActiveSelf;
             goCopy.transform.localPosition = p_goSource.transform.localPosition;
-            goCopy.transform.localRotation = p_goSource.transform.localRotation;
+            goCopy.transform.rotation = p_goSource.transform.rotation;
             goCopy.transform.localScale = p_goSource.transform.localScale;
             p_dicMap[p_goSource] = goCopy;
             p_dicMap[p_goSource.transform] = goCopy.transform;

@@ -217,7 +217,7 @@ namespace UnityEngine
         internal Transform m_tfParent;
         internal readonly List<Transform> m_lsChildren = new List<Transform>();
         public Vector3 localPosition;
-        public Quaternion localRotation = Quaternion.identity;
+        public Quaternion rotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
         public Vector3 position
@@ -225,8 +225,6 @@ namespace UnityEngine
             get { return m_tfParent == null ? localPosition : m_tfParent.position + localPosition; }
             set { localPosition = m_tfParent == null ? value : value - m_tfParent.position; }
         }
-
-        public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
 
         public Transform parent { get { return m_tfParent; } set { SetParent(value); } }
 

@@ -23,7 +23,6 @@ namespace UnityEngine
     /// <summary>A key is down or up for the one frame after the host's part presses or releases it.</summary>
     public static class Input
     {
-        public static bool GetKey(KeyCode p_eKey) { return Host.m_setHeld.Contains(p_eKey); }
         public static bool GetKeyDown(KeyCode p_eKey) { return Host.m_setDown.Contains(p_eKey); }
         public static bool GetKeyUp(KeyCode p_eKey) { return Host.m_setUp.Contains(p_eKey); }
     }

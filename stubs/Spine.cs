@@ -7,12 +7,10 @@ namespace Spine
     public class AnimationState
     {
         public string current;
-        public bool loop;
 
         public TrackEntry SetAnimation(int p_nTrack, string p_sName, bool p_bLoop)
         {
             current = p_sName;
-            loop = p_bLoop;
             return new TrackEntry();
         }
     }
