@@ -179,8 +179,7 @@ public static class SceneBuilder {
     }
 
     public static GameObject Bullet() {
-        GameObject goBullet = Prefab("Bullet", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(BulletController));
-        return goBullet;
+        return Prefab("Bullet", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(BulletController));
     }
 
     public static GameObject Explosion() {

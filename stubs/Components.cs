@@ -92,7 +92,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Bounds bounds = new Bounds(Vector3.one);
     }
 

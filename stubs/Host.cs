@@ -80,10 +80,10 @@ namespace UnityEngine
             for (int i = 0; i < Math.Round(p_fSeconds / FixedStep); i++) Step();
         }
 
-        /// <summary>One frame of p_fDelta real seconds, scaled by Time.timeScale.</summary>
-        public static void Step(float p_fDelta = FixedStep)
+        /// <summary>One frame of 0.02 s of real time, scaled by Time.timeScale.</summary>
+        public static void Step()
         {
-            double dScaled = p_fDelta * Time.timeScale;
+            double dScaled = FixedStep * Time.timeScale;
             double dNewTime = m_dTime + dScaled;
             foreach (AsyncOperation oOperation in m_lsOperations.ToList()) oOperation.Tick();
             RunStarts();
@@ -93,7 +93,7 @@ namespace UnityEngine
                 m_dTime = m_dFixedTime;
                 Time.deltaTime = FixedStep;
                 foreach (MonoBehaviour oBehaviour in Behaviours()) Call(oBehaviour, "FixedUpdate", null);
-                foreach (Rigidbody2D oBody in SceneObjects(true).SelectMany(go => go.m_lsComponents.OfType<Rigidbody2D>()).ToList())
+                foreach (Rigidbody2D oBody in SceneObjects().SelectMany(go => go.m_lsComponents.OfType<Rigidbody2D>()).ToList())
                 {
                     if (oBody.bodyType != RigidbodyType2D.Static) oBody.transform.position += (Vector3)(oBody.velocity * FixedStep);
                 }
@@ -109,7 +109,6 @@ namespace UnityEngine
                 MonoBehaviour oOwner = (MonoBehaviour)oInvoke.m_oOwner;
                 if (oOwner && oOwner.gameObject.activeInHierarchy) Call(oOwner, oInvoke.m_sMethod, null);
             }
-            foreach (MonoBehaviour oBehaviour in Behaviours()) Call(oBehaviour, "LateUpdate", null);
             foreach (Pending oDestroy in m_lsDestroys.Where(p => p.m_dDue <= m_dTime + 1e-6).ToList())
             {
                 m_lsDestroys.Remove(oDestroy);
@@ -119,54 +118,32 @@ namespace UnityEngine
             m_setUp.Clear();
         }
 
-        /// <summary>Every object in the scene, depth first; with p_bActiveOnly, inactive ones and their
-        /// children are left out.</summary>
-        public static List<GameObject> SceneObjects(bool p_bActiveOnly)
+        /// <summary>Every active object in the scene, depth first (inactive ones and their children
+        /// left out); walked as it is read, so a search stops at its first match.</summary>
+        public static IEnumerable<GameObject> SceneObjects()
         {
-            List<GameObject> lsObjects = new List<GameObject>();
-            foreach (GameObject goRoot in m_lsRoots.ToList()) Collect(goRoot, p_bActiveOnly, lsObjects);
-            return lsObjects;
+            return m_lsRoots.ToList().SelectMany(Walk);
         }
 
-        /// <summary>The first active object of the scene, depth first, that matches.</summary>
-        internal static GameObject FindInScene(Func<GameObject, bool> p_fnMatch)
+        private static IEnumerable<GameObject> Walk(GameObject p_go)
         {
-            foreach (GameObject goRoot in m_lsRoots.ToList())
+            if (p_go.m_bDestroyed || !p_go.m_bActiveSelf) yield break;
+            yield return p_go;
+            foreach (Transform tfChild in p_go.transform.m_lsChildren.ToList())
             {
-                GameObject goFound = FindBelow(goRoot, p_fnMatch);
-                if (goFound != null) return goFound;
+                foreach (GameObject go in Walk(tfChild.gameObject)) yield return go;
             }
-            return null;
-        }
-
-        private static GameObject FindBelow(GameObject p_go, Func<GameObject, bool> p_fnMatch)
-        {
-            if (p_go.m_bDestroyed || !p_go.m_bActiveSelf) return null;
-            if (p_fnMatch(p_go)) return p_go;
-            foreach (Transform tfChild in p_go.transform.m_lsChildren)
-            {
-                GameObject goFound = FindBelow(tfChild.gameObject, p_fnMatch);
-                if (goFound != null) return goFound;
-            }
-            return null;
-        }
-
-        private static void Collect(GameObject p_go, bool p_bActiveOnly, List<GameObject> p_lsObjects)
-        {
-            if (p_go.m_bDestroyed || (p_bActiveOnly && !p_go.m_bActiveSelf)) return;
-            p_lsObjects.Add(p_go);
-            foreach (Transform tfChild in p_go.transform.m_lsChildren.ToList()) Collect(tfChild.gameObject, p_bActiveOnly, p_lsObjects);
         }
 
         private static List<MonoBehaviour> Behaviours()
         {
-            return SceneObjects(true).SelectMany(go => go.m_lsComponents.OfType<MonoBehaviour>())
+            return SceneObjects().SelectMany(go => go.m_lsComponents.OfType<MonoBehaviour>())
                 .Where(b => b.enabled && b.m_bStarted && !b.m_bDestroyed).ToList();
         }
 
         private static void RunStarts()
         {
-            foreach (MonoBehaviour oBehaviour in SceneObjects(true).SelectMany(go => go.m_lsComponents.OfType<MonoBehaviour>()).ToList())
+            foreach (MonoBehaviour oBehaviour in SceneObjects().SelectMany(go => go.m_lsComponents.OfType<MonoBehaviour>()).ToList())
             {
                 if (oBehaviour.m_bAwoken && !oBehaviour.m_bStarted && oBehaviour.enabled && !oBehaviour.m_bDestroyed && oBehaviour.gameObject.activeInHierarchy)
                 {
@@ -180,9 +157,7 @@ namespace UnityEngine
         internal static void Wake(GameObject p_go)
         {
             if (!p_go.InScene || !p_go.activeInHierarchy) return;
-            List<GameObject> lsObjects = new List<GameObject>();
-            Collect(p_go, true, lsObjects);
-            foreach (MonoBehaviour oBehaviour in lsObjects.SelectMany(go => go.m_lsComponents.OfType<MonoBehaviour>()).ToList())
+            foreach (MonoBehaviour oBehaviour in Walk(p_go).SelectMany(go => go.m_lsComponents.OfType<MonoBehaviour>()).ToList())
             {
                 if (!oBehaviour.m_bAwoken)
                 {
@@ -268,7 +243,7 @@ namespace UnityEngine
 
         /// <summary>Instantiate: a copy of the object, its children and its components (their public and
         /// [SerializeField] fields, with references inside the copied tree pointing at the copies).</summary>
-        internal static T Clone<T>(T p_original, Transform p_tfParent, Vector3? p_v3Position, bool p_bHasParent) where T : Object
+        internal static T Clone<T>(T p_original, Transform p_tfParent, Vector3? p_v3Position) where T : Object
         {
             GameObject goSource = p_original is GameObject ? p_original as GameObject : (p_original as Component).gameObject;
             Dictionary<Object, Object> dicMap = new Dictionary<Object, Object>();
@@ -278,8 +253,7 @@ namespace UnityEngine
                 if (kvp.Key is Component && !(kvp.Key is Transform)) CopyFields((Component)kvp.Key, (Component)kvp.Value, dicMap);
             }
             goCopy.name = goSource.name + "(Clone)";
-            goCopy.transform.localPosition = goSource.transform.localPosition;
-            if (p_bHasParent && p_tfParent != null)
+            if (p_tfParent != null)
             {
                 goCopy.transform.m_tfParent = p_tfParent;
                 p_tfParent.m_lsChildren.Add(goCopy.transform);

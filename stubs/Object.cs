@@ -43,22 +43,22 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T p_original) where T : Object
         {
-            return Host.Clone(p_original, null, null, false);
+            return Host.Clone(p_original, null, null);
         }
 
         public static T Instantiate<T>(T p_original, Transform p_tfParent) where T : Object
         {
-            return Host.Clone(p_original, p_tfParent, null, true);
+            return Host.Clone(p_original, p_tfParent, null);
         }
 
         public static T Instantiate<T>(T p_original, Vector3 p_v3Position, Quaternion p_qRotation) where T : Object
         {
-            return Host.Clone(p_original, null, p_v3Position, false);
+            return Host.Clone(p_original, null, p_v3Position);
         }
 
         public static T Instantiate<T>(T p_original, Vector3 p_v3Position, Quaternion p_qRotation, Transform p_tfParent) where T : Object
         {
-            return Host.Clone(p_original, p_tfParent, p_v3Position, true);
+            return Host.Clone(p_original, p_tfParent, p_v3Position);
         }
 
         public override string ToString()
@@ -145,17 +145,17 @@ namespace UnityEngine
 
         public static GameObject Find(string p_sName)
         {
-            return Host.FindInScene(go => go.name == p_sName);
+            return Host.SceneObjects().FirstOrDefault(go => go.name == p_sName);
         }
 
         public static GameObject FindGameObjectWithTag(string p_sTag)
         {
-            return Host.FindInScene(go => go.tag == p_sTag);
+            return Host.SceneObjects().FirstOrDefault(go => go.tag == p_sTag);
         }
 
         public static GameObject[] FindGameObjectsWithTag(string p_sTag)
         {
-            return Host.SceneObjects(true).Where(go => go.tag == p_sTag).ToArray();
+            return Host.SceneObjects().Where(go => go.tag == p_sTag).ToArray();
         }
     }
 

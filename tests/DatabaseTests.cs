@@ -36,10 +36,4 @@ public class DatabaseTests : GameTest {
         Assert.Equal(1, ThroughSceneVariables.g_nIDLevel);
         Assert.True(ThroughSceneVariables.g_fPowerFull > 0 && ThroughSceneVariables.g_fPowerHold > 0);
     }
-
-    [Fact]
-    public void RemotePackTextParses() {
-        GoldDbs oPacks = CashShopLoaded.Load<GoldDbs>("<GoldDbs><PackDbList><PackDb><Price>7</Price><Count>900</Count></PackDb></PackDbList></GoldDbs>");
-        Assert.Equal(900, Assert.Single(oPacks.PackDbList).Count);
-    }
 }

@@ -84,7 +84,7 @@ public class EnemyTests : PlayTest {
         Step();
         Assert.Equal((72f, false, true), (mc.g_fCurrentHP, (bool)melee, (bool)ranged));
         Assert.Equal((1, 0, 0), (Count("Explosion(Clone)"), Mission.g_nKillCount, g_nGoldCollect));
-        Assert.DoesNotContain(SceneObjects(true), go => go.GetComponent<ItemPrefabController>() != null);
+        Assert.DoesNotContain(SceneObjects(), go => go.GetComponent<ItemPrefabController>() != null);
     }
 
     [Fact]
@@ -133,7 +133,7 @@ public class EnemyTests : PlayTest {
         Assert.False(ground || flying || fallen || sound.parent);
         Assert.Matches("^AudioDie[123]$", Played(sound));
         Assert.Equal((7, "+7", 2, 0), (g_nGoldCollect, TextOf(Go("Item0(Clone)"), "Canvas", "Value"), Count("Item1(Clone)"), Count("Item2(Clone)")));
-        var booms = SceneObjects(true).Where(go => go.name == "Explosion(Clone)").Select(go => go.GetComponent<MonsterDieFX>()).ToList();
+        var booms = SceneObjects().Where(go => go.name == "Explosion(Clone)").Select(go => go.GetComponent<MonsterDieFX>()).ToList();
         Assert.Matches("^bang_ground.*,bang_fly", string.Join(",", booms.Select(b => b.GetComponent<SkeletonAnimation>().AnimationName)));
         Assert.Equal((2, 2f, RigidbodyType2D.Kinematic), (booms.Count, booms[0].transform.localScale.x, booms[1].GetComponent<Rigidbody2D>().bodyType));
         Assert.True(Trig(boss, "tDie"));

@@ -9,8 +9,8 @@ public class GameSceneTests : GameTest {
     static LoadMissionController Play(int n, MissionDb db = null, int item = 0, System.Action p_set = null) {
         Host.Reset();
         LoadMissionController m = SceneBuilder.GameScene();
-        ThroughSceneVariables.g_oMission = Db<LevelDbLoader>().m_oLevelDbList.LevelDbList[0].MissionList[n - 1];
-        ThroughSceneVariables.g_dbMissionDb = db ?? Db<MissionDbLoader>().m_oMissionDbList.MissionDbList[n - 1];
+        ChooseMission(n);
+        ThroughSceneVariables.g_dbMissionDb = db ?? ThroughSceneVariables.g_dbMissionDb;
         ThroughSceneVariables.g_nIDItemEquiped = item;
         ThroughSceneVariables.g_nGoldCollect = 7;
         SkillBoardController oBoard = SceneBuilder.Make("SkillBoard", GameObject.Find("Canvas"), typeof(SkillBoardController)).GetComponent<SkillBoardController>();
@@ -21,7 +21,6 @@ public class GameSceneTests : GameTest {
         return m;
     }
 
-    static T Db<T>() => GameObject.Find("Database").GetComponent<T>();
     static System.Action Spawns(params Monster[] ar) => () => ThroughSceneVariables.g_oMission.MonsterList = ar;
     static GameObject Player => GameObject.FindGameObjectWithTag("Player");
     static AudioSource Music(LoadMissionController m) => m.g_asAudioBackground;

@@ -27,6 +27,16 @@ public abstract class GameTest : IDisposable {
         Directory.Delete(m_sSaveFolder, true);
     }
 
+    protected static T Db<T>() {
+        return GameObject.Find("Database").GetComponent<T>();
+    }
+
+    /// <summary>Day 1's mission n chosen, as the menu's mission list leaves it.</summary>
+    protected static void ChooseMission(int n) {
+        ThroughSceneVariables.g_oMission = Db<LevelDbLoader>().m_oLevelDbList.LevelDbList[0].MissionList[n - 1];
+        ThroughSceneVariables.g_dbMissionDb = Db<MissionDbLoader>().m_oMissionDbList.MissionDbList[n - 1];
+    }
+
     /// <summary>The text of the Text at a path of child names below p_go.</summary>
     protected static string TextOf(GameObject p_go, params string[] p_arPath) {
         return Child(p_go, p_arPath).GetComponent<Text>().text;

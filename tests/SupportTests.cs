@@ -85,7 +85,7 @@ public class SupportTests : PlayTest {
         go.SendMessage("Attack");
         Run(0.52f);
         go.SendMessage("Attack");
-        Assert.Equal(new[] { -10f, 10f }, SceneObjects(true).Where(b => b.CompareTag("PlayerBullet")).Select(b => V(b).x));
+        Assert.Equal(new[] { -10f, 10f }, SceneObjects().Where(b => b.CompareTag("PlayerBullet")).Select(b => V(b).x));
         Assert.False(Trig(gun, "tDie"));
         Run(0.5f);
         Assert.True(Trig(gun, "tDie"));

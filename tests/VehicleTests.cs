@@ -7,10 +7,9 @@ using static ThroughSceneVariables;
 
 /// <summary>The game scene as the menu leaves it, and ways into it.</summary>
 public abstract class PlayTest : GameTest {
-    protected static T Db<T>() => Go("Database").GetComponent<T>();
     protected static MonsterDb Mon(int id) => Db<MonsterDbLoader>().m_oMonsterDbList.MonsterDbList.First(m => m.IDMonster == id);
     protected static GameObject Go(string name) => GameObject.Find(name);
-    protected static int Count(string name) => SceneObjects(true).Count(go => go.name == name);
+    protected static int Count(string name) => SceneObjects().Count(go => go.name == name);
     protected static float Fill(string name) => Go(name).GetComponent<Image>().fillAmount;
     protected static float R(float f) => (float)System.Math.Round(f, 2);
     protected static GameObject G(Object o) => o as GameObject ?? ((Component)o).gameObject;
@@ -24,8 +23,7 @@ public abstract class PlayTest : GameTest {
     /// <summary>Mission n of level 1 and character nMC chosen; enemies spawn only if bSpawn.</summary>
     protected static void Scene(int n = 3, int nMC = 1, bool bSpawn = false) {
         SceneBuilder.GameScene();
-        g_oMission = Db<LevelDbLoader>().m_oLevelDbList.LevelDbList[0].MissionList[n - 1];
-        g_dbMissionDb = Db<MissionDbLoader>().m_oMissionDbList.MissionDbList[n - 1];
+        ChooseMission(n);
         g_nIDMC = nMC;
         Go("Enemy").GetComponent<LoadEnemyController>().enabled = bSpawn;
     }
