@@ -9,4 +9,9 @@ public class DailyRewardDbLoader : MonoBehaviour
     {
         m_oDailyRewardDbList = DbFile.Load<DailyRewardDbs>("DailyRewardDbs.xml");
     }
+
+    public void Save ()
+    {
+        DbFile.Save("DailyRewardDbs.xml", m_oDailyRewardDbList);
+    }
 }

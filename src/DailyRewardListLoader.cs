@@ -51,4 +51,50 @@ public class DailyRewardListLoader : MonoBehaviour {
             }
         }
     }
+
+    /// <summary>
+    /// The reward button: gives today's reward while one is available, marks it given and saves,
+    /// so a second press the same day gives nothing.
+    /// </summary>
+    public void GetReward()
+    {
+        if (ThroughSceneVariables.g_nDailyRewardAvaiable != 1)
+        {
+            return;
+        }
+        GameObject goDatabase = GameObject.Find("Database");
+        DailyRewardDb[] dbRewardLogs = goDatabase.GetComponent<DailyRewardDbLoader>().m_oDailyRewardDbList.DailyRewardDbList;
+        foreach (DailyRewardDb db in dbRewardLogs)
+        {
+            if (db.DayLog == ThroughSceneVariables.g_nLogCount)
+            {
+                // The same item IDs as the drops: 12 gold, 13 IAP, 14 to 16 the three cores.
+                if (db.IDItem == 12)
+                {
+                    ThroughSceneVariables.g_nGold += db.Count;
+                }
+                if (db.IDItem == 13)
+                {
+                    ThroughSceneVariables.g_nIAP += db.Count;
+                }
+                if (db.IDItem == 14)
+                {
+                    ThroughSceneVariables.g_nCore1 += db.Count;
+                }
+                if (db.IDItem == 15)
+                {
+                    ThroughSceneVariables.g_nCore2 += db.Count;
+                }
+                if (db.IDItem == 16)
+                {
+                    ThroughSceneVariables.g_nCore3 += db.Count;
+                }
+                db.GiveStatus = 1;
+            }
+        }
+        ThroughSceneVariables.g_nDailyRewardAvaiable = 0;
+        goDatabase.GetComponent<DailyRewardDbLoader>().Save();
+        GameObject.Find("GameInterupt").GetComponent<GameInterruptController>().SavePlayerDb();
+        LoadList();
+    }
 }

@@ -64,7 +64,7 @@ public class GameInterruptController : MonoBehaviour {
 
     /// <summary>
     /// Waits for the network time, trying again a second later; a new day counts one more login
-    /// and makes the daily reward available.
+    /// and makes the daily reward and the daily video available.
     /// </summary>
     public void CheckGoogleTime() {
         GetTimeFromGoogle oGetTime  = GetComponent<GetTimeFromGoogle>();
@@ -80,6 +80,7 @@ public class GameInterruptController : MonoBehaviour {
             ThroughSceneVariables.g_nLastLogMonth           = dtToday.Month;
             ThroughSceneVariables.g_nLastLogYear            = dtToday.Year;
             ThroughSceneVariables.g_nDailyRewardAvaiable    = 1;
+            PlayerPrefs.SetInt("DailyVideo", 1);
             SavePlayerDb();
             g_goDailyRewardDialog.SetActive(true);
         }

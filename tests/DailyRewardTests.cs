@@ -56,12 +56,25 @@ public class DailyRewardTests : GameTest, IDisposable {
         }
     }
 
-    /// <summary>The menu's canvas and its closed daily reward dialog.</summary>
+    /// <summary>The menu's canvas, "GameInterupt" and the closed daily reward dialog with its cells.</summary>
     static GameInterruptController Menu() {
         Database();
+        Make("GameInterupt", null, typeof(GameInterruptController));
         GameInterruptController oInterrupt = Make("Canvas", null, typeof(GetTimeFromGoogle), typeof(GameInterruptController)).GetComponent<GameInterruptController>();
-        oInterrupt.g_goDailyRewardDialog = Make("DailyRewardDialog", null);
-        oInterrupt.g_goDailyRewardDialog.SetActive(false);
+        GameObject goDialog = oInterrupt.g_goDailyRewardDialog = Make("DailyRewardDialog", null);
+        goDialog.SetActive(false);
+        GameObject goRewards = Make("Rewards", goDialog);
+        for (int nDay = 1; nDay <= 7; nDay++) {
+            GameObject goCell = Make(nDay.ToString(), goRewards);
+            Make("Icon", goCell, typeof(Image)).transform.localScale = Vector3.zero;
+            Label("Value", goCell);
+            Make("Rewarded", goCell).SetActive(false);
+            Make("Image", goCell).SetActive(false);
+        }
+        DailyRewardListLoader oLoader = goDialog.AddComponent<DailyRewardListLoader>();
+        oLoader.g_goButtonReward = Make("ButtonReward", goDialog);
+        Label("Text", oLoader.g_goButtonReward);
+        oLoader.g_srIconItemList = Sprites("Icon", 7);
         return oInterrupt;
     }
 
@@ -107,59 +120,58 @@ public class DailyRewardTests : GameTest, IDisposable {
     }
 
     [Fact]
-    public void ANewLoginDateCountsADaySavesAndOpensTheDailyRewardWhileTheSameDateDoesNothing() {
+    public void ANewLoginDateCountsADayOffersTheVideoAndOneRewardWhileTheSameDateDoesNothing() {
         m_evAnswer.Reset();
         Serve();
         GameInterruptController oInterrupt = Menu();
+        GameObject goDialog = oInterrupt.g_goDailyRewardDialog;
         Host.Step();
         oInterrupt.CheckGoogleTime();
         Host.Run(1.5f);
-        Assert.False(oInterrupt.g_goDailyRewardDialog.activeSelf);
+        Assert.False(goDialog.activeSelf);
         m_evAnswer.Set();
-        StepUntil(() => oInterrupt.g_goDailyRewardDialog.activeSelf);
-        Assert.Equal((1, 6, 3, 2022, 1), (ThroughSceneVariables.g_nLogCount, ThroughSceneVariables.g_nLastLogDay,
-            ThroughSceneVariables.g_nLastLogMonth, ThroughSceneVariables.g_nLastLogYear, ThroughSceneVariables.g_nDailyRewardAvaiable));
-        UnityEngine.Object.Destroy(GameObject.Find("Database"));
-        Host.Step();
-        PlayerDb dbSaved = Database().GetComponent<PlayerDbLoader>().m_oPlayerDb;
-        Assert.Equal((1, 6, 3, 2022, 1), (dbSaved.LogCount, dbSaved.LastLogDay, dbSaved.LastLogMonth, dbSaved.LastLogYear, dbSaved.DailyRewardAvaiable));
+        StepUntil(() => goDialog.activeSelf);
+        PlayerDb dbSaved = DbFile.Load<PlayerDb>("PlayerDb.xml");
+        Assert.Equal((1, 6, 3, 2022, 1, 1), (dbSaved.LogCount, dbSaved.LastLogDay, dbSaved.LastLogMonth, dbSaved.LastLogYear, dbSaved.DailyRewardAvaiable, PlayerPrefs.GetInt("DailyVideo")));
 
-        oInterrupt.g_goDailyRewardDialog.SetActive(false);
-        ThroughSceneVariables.g_nDailyRewardAvaiable = 0;
+        Host.Step();
+        DailyRewardListLoader oLoader = goDialog.GetComponent<DailyRewardListLoader>();
+        Assert.Equal("Reward day 1", TextOf(oLoader.g_goButtonReward, "Text"));
+        oLoader.GetReward();
+        oLoader.GetReward();
+        dbSaved = DbFile.Load<PlayerDb>("PlayerDb.xml");
+        Assert.Equal((1100, 0, 1), (dbSaved.Gold, dbSaved.DailyRewardAvaiable, DbFile.Load<DailyRewardDbs>("DailyRewardDbs.xml").DailyRewardDbList[0].GiveStatus));
+        Assert.True(Child(goDialog, "Rewards", "1", "Rewarded").activeSelf);
+
+        goDialog.SetActive(false);
+        PlayerPrefs.SetInt("DailyVideo", 0);
         oInterrupt.CheckGoogleTime();
         Host.Step();
-        Assert.False(oInterrupt.g_goDailyRewardDialog.activeSelf);
-        Assert.Equal((1, 0), (ThroughSceneVariables.g_nLogCount, ThroughSceneVariables.g_nDailyRewardAvaiable));
+        Assert.False(goDialog.activeSelf);
+        Assert.Equal((1, 0, 0), (ThroughSceneVariables.g_nLogCount, ThroughSceneVariables.g_nDailyRewardAvaiable, PlayerPrefs.GetInt("DailyVideo")));
     }
 
     [Fact]
-    public void RewardListFillsEachDaysCellAndHighlightsToday() {
-        DailyRewardDb[] arRewards = Database().GetComponent<DailyRewardDbLoader>().m_oDailyRewardDbList.DailyRewardDbList;
+    public void RewardListFillsEachDaysCellHighlightsTodayAndGivesTodaysItem() {
+        GameObject goDialog = Menu().g_goDailyRewardDialog;
+        DailyRewardDb[] arRewards = Db<DailyRewardDbLoader>().m_oDailyRewardDbList.DailyRewardDbList;
         arRewards[0].GiveStatus = 1;
         ThroughSceneVariables.g_nLogCount = 2;
-        GameObject goDialog = Make("DailyRewardDialog", null);
-        GameObject goRewards = Make("Rewards", goDialog);
-        for (int nDay = 1; nDay <= 7; nDay++) {
-            GameObject goCell = Make(nDay.ToString(), goRewards);
-            Make("Icon", goCell, typeof(Image)).transform.localScale = Vector3.zero;
-            Label("Value", goCell);
-            Make("Rewarded", goCell).SetActive(false);
-            Make("Image", goCell).SetActive(false);
-        }
-        DailyRewardListLoader oLoader = goDialog.AddComponent<DailyRewardListLoader>();
-        oLoader.g_goButtonReward = Make("ButtonReward", goDialog);
-        Label("Text", oLoader.g_goButtonReward);
-        oLoader.g_srIconItemList = Sprites("Icon", 7);
+        goDialog.SetActive(true);
         Host.Step();
+        DailyRewardListLoader oLoader = goDialog.GetComponent<DailyRewardListLoader>();
 
         Assert.Equal("Reward day 2", TextOf(oLoader.g_goButtonReward, "Text"));
         foreach (DailyRewardDb db in arRewards) {
-            GameObject goCell = Child(goRewards, db.DayLog.ToString());
+            GameObject goCell = Child(goDialog, "Rewards", db.DayLog.ToString());
             Assert.Same(oLoader.g_srIconItemList[db.DayLog - 1], Child(goCell, "Icon").GetComponent<Image>().sprite);
             Assert.Equal(db.IDItem < 14 ? 0.3f : 1f, Child(goCell, "Icon").transform.localScale.x);
             Assert.Equal("+" + db.Count, TextOf(goCell, "Value"));
             Assert.Equal(db.DayLog == 1, Child(goCell, "Rewarded").activeSelf);
             Assert.Equal(db.DayLog == 2, Child(goCell, "Image").activeSelf);
         }
+        ThroughSceneVariables.g_nDailyRewardAvaiable = 1;
+        oLoader.GetReward();
+        Assert.Equal((1000, 1), (ThroughSceneVariables.g_nGold, ThroughSceneVariables.g_nCore1));
     }
 }

@@ -104,7 +104,7 @@ public class MenuTests : MenuTest {
         Assert.Equal("Normal IconPinball,Selected|Slow IconSlow|Harass IconHarras|Stun IconStun", string.Join("|", fx.Select(e => TextOf(e, "Name") + " " + On(e, 2))));
         Assert.Equal("Hits slow the enemy down.", TextOf(fx[1], "Description"));
         Assert.Equal(1, TSV.g_dbAmmoFXDb.IDFX);
-        Assert.True(GameObject.Find("Guide") && GameObject.Find("BlurTutorial").GetComponent<Image>().enabled);
+        Assert.True(GameObject.Find("Guide") && GameObject.Find("BlurTutorial").GetComponent<Image>().enabled && PlayerPrefs.GetInt("MenuTutorial") == 1);
 
         fx[3].GetComponent<AmmoFXPrefabController>().SelectAmmoFX();
         Assert.Equal("Stun", TSV.g_dbAmmoFXDb.NameFX);
