@@ -15,10 +15,10 @@ public class AdController : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		// The button lives under "Canvas" in the game scene, or under "CanvasResult" on the result
-		// screen, so one of the two must exist.
+		// The double-reward button lives on the result board under "CanvasResult"; the others under
+		// "Canvas", or under "CanvasResult" where there is no "Canvas".
 		GameObject _goDailyRewardButton;
-		if (GameObject.Find ("Canvas")) {
+		if (GameObject.Find ("Canvas") && !g_bAdForDouble) {
 			_goDailyRewardButton = GameObject.Find ("Canvas").transform.Find ("ButtonVideoAd").gameObject;
 		} else {
 			_goDailyRewardButton = GameObject.Find ("CanvasResult").transform.Find ("Blur").

@@ -541,9 +541,10 @@ public class EnemyController : MonoBehaviour {
 		}
 		foreach (DropPack oDropPack in m_arDropList) {
 			if(UnityEngine.Random.Range (0, 100) < oDropPack.Rate) {
-				// Item ID 12 is gold: it adds Count to collected gold and spawns one labelled
-				// pickup. Other IDs spawn Count copies at pool index ID minus 12.
+				// Item ID 12 is gold: it adds Count to the player's and the collected gold and spawns
+				// one labelled pickup. Other IDs spawn Count copies at pool index ID minus 12.
 				if (oDropPack.IDItem == 12) {
+					ThroughSceneVariables.g_nGold += oDropPack.Count;
 					ThroughSceneVariables.g_nGoldCollect += oDropPack.Count;
 					GameObject goItem = Instantiate(arItemPool[oDropPack.IDItem - 12], transform.Find("Weapon").position, Quaternion.identity);
 					goItem.transform.Find("Canvas").Find("Value").GetComponent<Text> ().text = "+" + oDropPack.Count.ToString();

@@ -341,15 +341,14 @@ public class MCController : MonoBehaviour
 			m_rb2dBody.velocity = Vector2.zero;
 		} else {
 			// Power grows only after HoldPower sets a rate, then clamps at m_fPowerFull. The
-			// full-power light shows only on the frame that overshoots and is hidden again while
-			// charging.
+			// full-power light shows once power is full and is hidden while charging.
 			if (m_fCurrentPower < m_fPowerFull) {
 				m_fCurrentPower += m_fPowerPerSecond * Time.deltaTime;
 				if (g_goPowerLight) {
 					g_goPowerLight.transform.localScale = new Vector2(0, 0);
 				}
 			}
-			if (m_fCurrentPower > m_fPowerFull) {
+			if (m_fCurrentPower >= m_fPowerFull) {
 				m_fCurrentPower = m_fPowerFull;
 				if (g_goPowerLight) {
 					g_goPowerLight.transform.localScale = new Vector2(1, 1);
@@ -374,10 +373,10 @@ public class MCController : MonoBehaviour
 				// Update Skill
 				UpdateSkill();
 			}
-		}
 
-		// Health effects still run after death, so harass damage keeps applying while dead.
-		HandleEffectOnHealth();
+			// Health effects run only while alive.
+			HandleEffectOnHealth();
+		}
 	}
 
 	public void Move(int p_nDirection) {
@@ -586,9 +585,12 @@ public class MCController : MonoBehaviour
 
 	private void HandleEffectOnHealth() {
 		if (m_fHarras > 0) {
-			// Harass is damage per second and is applied without the death check, so HP can go
-			// below zero from it.
+			// Harass is damage per second; at 0 HP it kills the vehicle as a hit does.
 			g_fCurrentHP -= m_fHarras * Time.deltaTime;
+			if (g_fCurrentHP <= 0) {
+				g_fCurrentHP = 0;
+				Die();
+			}
 		}
 		if (m_fHeal > 0) {
 			// Heal is HP per second, capped at max HP.

@@ -12,8 +12,8 @@ public class UpgradeItemDialogController : MonoBehaviour {
 	private int m_nGoldUp;
 	public string[] m_arTextAbilitySkillList;
 
-	// Use this for initialization
-	void Start () {
+	// Loads the item each time the dialog is shown.
+	void OnEnable () {
 		LoadData();
 	}
 
@@ -81,6 +81,7 @@ public class UpgradeItemDialogController : MonoBehaviour {
 			l_fTempSkillUpLevel*=(1+m_dbSkillUpgrading.UpIncrease/100f);
 			l_fTempItemUpLevel*=(1+m_dbItemUpgrading.UpIncrease/100f);
 			l_tfButtonAccpetPrice.GetComponent<Text>().text = m_nGoldUp.ToString();
+			l_tfButtonAccept.gameObject.SetActive(true);
 			// The button only allows a purchase when the gold read at load, less whatever was
 			// spent here, covers the cost.
 			if (m_nCurrentGold<m_nGoldUp) {
@@ -94,8 +95,9 @@ public class UpgradeItemDialogController : MonoBehaviour {
 			l_tfButtonAccpetPrice.GetComponent<Text>().text = "Max Upgrade";
 			l_tfButtonAccept.gameObject.SetActive(false);
 		}
-		// Shows the next level number, so a level 0 item displays +1 against UpMax.
-		l_tfItemUpLevel.GetComponent<Text>().text = "+"+(m_dbItemUpgrading.UpLevel+1).ToString()+"/"+m_dbItemUpgrading.UpMax.ToString();
+		// Shows the next level number, so a level 0 item displays +1 against UpMax; at the max, the
+		// level reached.
+		l_tfItemUpLevel.GetComponent<Text>().text = "+"+(m_dbItemUpgrading.UpLevel < m_dbItemUpgrading.UpMax ? m_dbItemUpgrading.UpLevel+1 : m_dbItemUpgrading.UpLevel).ToString()+"/"+m_dbItemUpgrading.UpMax.ToString();
 
 		transform.Find("IconItem").Find("Damage").gameObject.SetActive(false);
 		transform.Find("IconItem").Find("Speed").gameObject.SetActive(false);

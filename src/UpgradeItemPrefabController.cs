@@ -18,7 +18,7 @@ public class UpgradeItemPrefabController : MonoBehaviour {
 	}
 
 	public void SelectItemUpgrading () {
-		// The dialog reads this ID in Start, so it must be set before the dialog is shown.
+		// The dialog reads this ID in OnEnable, so it must be set before the dialog is shown.
 		ThroughSceneVariables.g_nIDItemUpgrading = m_nIDItem;
 	}
 }

@@ -5,7 +5,7 @@ public class LinkCompanyController : MonoBehaviour {
     public string g_sIOSLink;
 
     public void GoToLinkCompany() {
-        // Only the Android link is opened; the iOS one is not read here.
-        Application.OpenURL(g_sAndroidLink);
+        // An iPhone opens the iOS link; any other platform the Android one.
+        Application.OpenURL(Application.platform == RuntimePlatform.IPhonePlayer ? g_sIOSLink : g_sAndroidLink);
     }
 }

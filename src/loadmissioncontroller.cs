@@ -18,6 +18,7 @@ public class LoadMissionController : MonoBehaviour {
     private float           m_fIncrease;
 
     private bool            m_bMissionCompleted;
+    private bool            m_bDeathEnded;
     private bool            m_bSurvive;
 
     //mission param
@@ -129,6 +130,8 @@ public class LoadMissionController : MonoBehaviour {
     void Update() {
         if(GameObject.FindGameObjectWithTag("Player")) {
             if(!GameObject.FindGameObjectWithTag("Player").GetComponent<MCController>().m_bIsDead) {
+                // A revived player has the checks run again, so a later death ends the mission again.
+                m_bDeathEnded           = false;
                 // The combo counter resets after a second without a new hit.
                 if(Time.time > m_fTimeResetCombo) {
                     g_nCombo            = 0;
@@ -281,15 +284,15 @@ public class LoadMissionController : MonoBehaviour {
             }
 
             else {
-                // Player died: plays the fail end once, guarded by the completion flag.
-                if(!m_bMissionCompleted) {
+                // Player died: plays the fail end once per death, unless the mission has already ended.
+                if(!m_bMissionCompleted && !m_bDeathEnded) {
                     g_asAudioBackground.clip    = g_acFail;
                     g_asAudioBackground.loop    = false;
                     g_asAudioBackground.Play();
 
                     Debug.Log("EndGame");
                     gameObject.GetComponent<GameInterruptController>().EndGame(false);
-                    m_bMissionCompleted         = true;
+                    m_bDeathEnded               = true;
                 }
             }
         }

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's player loop (a host program, not rebuilt). The host's part (tests,
 // example) builds the scene, presses keys and steps frames here: Awake when a component is added to
-// an active object, Start before the first Update, FixedUpdate every fixed step of 0.02 s, Update,
-// coroutines, Invoke, then the frame's Destroy calls take effect. Rigidbody2D moves by its velocity.
+// an active object, then OnEnable (again each time the object becomes active again), Start before
+// the first Update, FixedUpdate every fixed step of 0.02 s, Update, coroutines, Invoke, then the
+// frame's Destroy calls take effect. Rigidbody2D moves by its velocity.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -153,7 +154,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Awake for the behaviours of an object in the scene that has become active.</summary>
+        /// <summary>Awake, then OnEnable, for the behaviours of an object in the scene that has become active.</summary>
         internal static void Wake(GameObject p_go)
         {
             if (!p_go.InScene || !p_go.activeInHierarchy) return;
@@ -164,7 +165,18 @@ namespace UnityEngine
                     oBehaviour.m_bAwoken = true;
                     Call(oBehaviour, "Awake", null);
                 }
+                if (!oBehaviour.m_bEnableSent && oBehaviour.enabled)
+                {
+                    oBehaviour.m_bEnableSent = true;
+                    Call(oBehaviour, "OnEnable", null);
+                }
             }
+        }
+
+        /// <summary>An object made inactive: its behaviours get OnEnable again once it is active again.</summary>
+        internal static void Sleep(GameObject p_go)
+        {
+            foreach (MonoBehaviour oBehaviour in Walk(p_go).SelectMany(go => go.m_lsComponents.OfType<MonoBehaviour>())) oBehaviour.m_bEnableSent = false;
         }
 
         internal static object Call(object p_oTarget, string p_sMethod, object p_oValue)

@@ -101,6 +101,7 @@ namespace UnityEngine
 
         public void SetActive(bool p_bActive)
         {
+            if (!p_bActive) Host.Sleep(this);
             m_bActiveSelf = p_bActive;
             if (p_bActive) Host.Wake(this);
         }
@@ -277,6 +278,7 @@ namespace UnityEngine
     {
         internal bool m_bAwoken;
         internal bool m_bStarted;
+        internal bool m_bEnableSent;
 
         public void Invoke(string p_sMethod, float p_fTime)
         {

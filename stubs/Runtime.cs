@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's runtime services (a host program, not rebuilt): time, keys,
-// screen, saved preferences, paths, logging, layers, scene loading and WWW. Settings:
+// screen, saved preferences, platform, paths, logging, layers, scene loading and WWW. Settings:
 // GAME_PERSISTENT_DATA_PATH (Application.persistentDataPath) and WWW_SERVER (sends every WWW
 // request to that server, e.g. http://127.0.0.1:8080, keeping the path).
 using System;
@@ -45,10 +45,15 @@ namespace UnityEngine
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
+    public enum RuntimePlatform { Android, IPhonePlayer }
+
     public static class Application
     {
         /// <summary>For the host's part: the last address OpenURL was given.</summary>
         public static string openedURL;
+
+        /// <summary>The platform the game runs on: Android unless the host's part sets it.</summary>
+        public static RuntimePlatform platform = RuntimePlatform.Android;
 
         public static string persistentDataPath
         {

@@ -37,27 +37,16 @@ public class AdTests : GameTest {
         Host.Step();
         Assert.True(goButton.activeSelf);
         PlayerPrefs.SetInt("DailyVideo", 0);
-        oAd.g_bAdForDouble = true;
-        Host.Step();
-        Assert.True(goButton.activeSelf);
-        oAd.g_bAdForDouble = false;
         oAd.g_bAdForReborn = true;
         Host.Step();
         Assert.True(goButton.activeSelf);
         oAd.ShowAd();
         Host.Run(0.1f);
         Assert.False(goButton.activeSelf);
-        Host.Clear();
-        GameObject goResult = Make("CanvasResult", null, typeof(AdController));
-        goButton = Make("ButtonVideoAd", Make("ResultBoard", Make("Blur", goResult)));
-        goButton.SetActive(false);
-        goResult.GetComponent<AdController>().g_bAdForDouble = true;
-        Host.Step();
-        Assert.True(goButton.activeSelf);
     }
 
     [Fact]
-    public void RebornAdClosesTheResultDialogAndRevivesThePlayerTwoSecondsLater() {
+    public void RebornAdClosesTheResultDialogAndRevivesThePlayerTwoSecondsLaterForTheMissionToRunOn() {
         Game();
         AdController oAd = Dead("Canvas", true);
         MCController oMC = GameObject.FindGameObjectWithTag("Player").GetComponent<MCController>();
@@ -74,6 +63,13 @@ public class AdTests : GameTest {
         Assert.False(oMC.m_bIsDead);
         Assert.Equal(oMC.g_nMaxHP, oMC.g_fCurrentHP);
         Assert.Equal(nShows + 1, Advertisement.showCount);
+        LoadMissionController oMission = GameObject.Find("Mission").GetComponent<LoadMissionController>();
+        float fLeft = oMission.g_fTimeLeft;
+        Host.Step();
+        Assert.True(oMission.g_fTimeLeft < fLeft);
+        oMC.TakeDamage(1e6f);
+        Host.Step();
+        Assert.True(goResult.activeSelf);
     }
 
     [Fact]
@@ -85,6 +81,7 @@ public class AdTests : GameTest {
         GameObject goBoard = GameObject.Find("ResultBoard");
         int nGold = ThroughSceneVariables.g_nGold, nCore2 = ThroughSceneVariables.g_nCore2;
         Host.Run(1f);
+        Assert.True(Child(goBoard, "ButtonVideoAd").activeSelf);
         oAd.ShowAd();
         Host.Run(1f);
         Assert.Equal(nGold + 120, ThroughSceneVariables.g_nGold);

@@ -132,7 +132,7 @@ public class EnemyTests : PlayTest {
         Assert.Equal((3, "x3", 0f), (Mission.g_nKillCount, TextOf(Go("Combo"), "ComboValue"), Fill("BossHPBar")));
         Assert.False(ground || flying || fallen || sound.parent);
         Assert.Matches("^AudioDie[123]$", Played(sound));
-        Assert.Equal((7, "+7", 2, 0), (g_nGoldCollect, TextOf(Go("Item0(Clone)"), "Canvas", "Value"), Count("Item1(Clone)"), Count("Item2(Clone)")));
+        Assert.Equal((7, 1007, "+7", 2, 0), (g_nGoldCollect, g_nGold, TextOf(Go("Item0(Clone)"), "Canvas", "Value"), Count("Item1(Clone)"), Count("Item2(Clone)")));
         var booms = SceneObjects().Where(go => go.name == "Explosion(Clone)").Select(go => go.GetComponent<MonsterDieFX>()).ToList();
         Assert.Matches("^bang_ground.*,bang_fly", string.Join(",", booms.Select(b => b.GetComponent<SkeletonAnimation>().AnimationName)));
         Assert.Equal((2, 2f, RigidbodyType2D.Kinematic), (booms.Count, booms[0].transform.localScale.x, booms[1].GetComponent<Rigidbody2D>().bodyType));

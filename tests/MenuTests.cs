@@ -119,13 +119,16 @@ public class MenuTests : MenuTest {
     }
 
     static UpgradeItemDialogController UpgradeDialog() {
-        GameObject dialog = Kids(Make("Dialog", Make("UpgradeDialog", null), typeof(AudioSource)),
+        GameObject shown = Make("UpgradeDialog", null);
+        shown.SetActive(false);
+        GameObject dialog = Kids(Make("Dialog", shown, typeof(AudioSource)),
             "ItemUpNum AbilityItem AbilitySkill AbilitySkillUpNum DurationSkillUpNum ButtonAccept IconItem IconSkill");
         Kids(Child(dialog, "ButtonAccept"), "Price");
         Kids(Child(dialog, "IconItem"), "Damage Speed Armor");
         Kids(Child(dialog, "IconSkill"), "Damage Speed Armor");
         UpgradeItemDialogController oDialog = dialog.AddComponent<UpgradeItemDialogController>();
         oDialog.m_arTextAbilitySkillList = new[] { "Damage +", "Armor +", "Speed +" };
+        shown.SetActive(true);
         Host.Step();
         return oDialog;
     }
@@ -162,19 +165,21 @@ public class MenuTests : MenuTest {
     }
 
     [Fact]
-    public void UpgradeDialogRefusesShortGoldAndStopsAtTheMaximum() {
+    public void UpgradeDialogRefusesShortGoldStopsAtTheMaximumAndReloadsWhenReopened() {
         GameObject db = Database();
         ItemDb[] items = db.GetComponent<ItemDbLoader>().m_oItemDbList.ItemDbList;
         items[1].UpLevel = 2;
         items[2].UpLevel = 10;
         db.GetComponent<PlayerDbLoader>().m_oPlayerDb.Gold = 120;
-        TSV.g_nIDItemUpgrading = 2;
-        Assert.EndsWith(" 121 red False Armor", Shown(UpgradeDialog()));
         TSV.g_nIDItemUpgrading = 3;
         UpgradeItemDialogController dialog = UpgradeDialog();
-        Assert.Equal("Max Upgrade", TextOf(dialog.gameObject, "ButtonAccept", "Price"));
+        Assert.Equal("+10/10|Speed +159.4|Speed +|+0.0|+0.0 Max Upgrade white True Speed", Shown(dialog));
         Assert.False(Child(dialog.gameObject, "ButtonAccept").activeSelf);
-        Assert.Equal("Speed", On(Child(dialog.gameObject, "IconItem")));
+        dialog.CloseUpgradeDialog();
+        TSV.g_nIDItemUpgrading = 2;
+        dialog.transform.parent.gameObject.SetActive(true);
+        Assert.EndsWith(" 121 red False Armor", Shown(dialog));
+        Assert.True(Child(dialog.gameObject, "ButtonAccept").activeSelf);
     }
 
     [Fact]
@@ -249,7 +254,10 @@ public class MenuTests : MenuTest {
 
         LinkCompanyController link = Make("Link", null).AddComponent<LinkCompanyController>();
         (link.g_sAndroidLink, link.g_sIOSLink) = ("market://a", "ios://b");
-        link.GoToLinkCompany();
-        Assert.Equal("market://a", Application.openedURL);
+        Assert.Equal(new[] { "ios://b", "market://a" }, new[] { RuntimePlatform.IPhonePlayer, RuntimePlatform.Android }.Select(p => {
+            Application.platform = p;
+            link.GoToLinkCompany();
+            return Application.openedURL;
+        }));
     }
 }

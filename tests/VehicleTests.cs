@@ -67,7 +67,7 @@ public class VehicleTests : PlayTest {
     public void KeysDriveAndTurnTheVehicleAndSpaceChargesAShotFiredAt60DegreesWithItsAmmoEffect() {
         Scene();
         AmmoFXDb[] ammo = Db<AmmoFXDbLoader>().m_oAmmoFXDbList.AmmoFXDbList;
-        (ammo[0].Status, ammo[2].Status) = (0, 1);
+        (ammo[0].Status, ammo[2].Status, g_fPowerHold) = (0, 1, 25);
         Step();
         MCController mc = Player();
         PressKey(KeyCode.D);
@@ -80,7 +80,7 @@ public class VehicleTests : PlayTest {
         Assert.Equal((-1, -1f, -10f), (mc.g_nFaceDirection, mc.transform.localScale.x, V(mc).x));
         PressKey(KeyCode.Space);
         Run(0.5f);
-        Assert.Equal((0.48f, 0f), (R(Fill("PowerBar")), Go("PowerLight").transform.localScale.x));
+        Assert.Equal((0.6f, 0f), (R(Fill("PowerBar")), Go("PowerLight").transform.localScale.x));
         Run(0.6f);
         Assert.Equal((1f, 1f), (Fill("PowerBar"), Go("PowerLight").transform.localScale.x));
         ReleaseKey(KeyCode.Space);
@@ -131,7 +131,7 @@ public class VehicleTests : PlayTest {
     }
 
     [Fact]
-    public void AMonsterEffectSlowsPushesAwayAndHarassesForItsDurationWithoutStacking() {
+    public void AMonsterEffectSlowsPushesAwayAndHarassesForItsDurationWithoutStackingUntilDeath() {
         MCController mc = Play();
         PressKey(KeyCode.D);
         Run(0.04f);
@@ -147,8 +147,10 @@ public class VehicleTests : PlayTest {
         Run(2f);
         Assert.Equal((10f, 0), (V(mc).x, list.childCount));
         Assert.Equal(90f, mc.g_fCurrentHP, 0);
-        mc.TakeMonsterFX(new MonsterFXDb { Knock = 1, Duration = 1 }, false);
+        mc.TakeMonsterFX(new MonsterFXDb { Knock = 1, Harras = 1000, Duration = 1 }, false);
         Assert.Equal(-190f, V(mc).x, 3);
+        Run(0.2f);
+        Assert.Equal((0f, true, "Die"), (mc.g_fCurrentHP, mc.m_bIsDead, Played(mc)));
     }
 
     [Fact]
