@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.Purchasing;
 
 public class BuyPackDialogController : MonoBehaviour
 {
@@ -21,5 +22,20 @@ public class BuyPackDialogController : MonoBehaviour
 		} else {
 			GameObject.Find ("ButtonConfirm").GetComponent<Button> ().interactable = true;
 		}
+	}
+
+	/// <summary>
+	/// ButtonConfirm: a gold pack is paid with its Price in IAP and adds its Count of gold; a store
+	/// pack is paid with real money through the store and, once paid, adds its Count of IAP.
+	/// </summary>
+	public void BuyPack ()
+	{
+		if (ThroughSceneVariables.g_bIsGoldPack) {
+			ThroughSceneVariables.g_nIAP -= ThroughSceneVariables.g_oPack.Price;
+			ThroughSceneVariables.g_nGold += ThroughSceneVariables.g_oPack.Count;
+		} else if (Billing.Pay (ThroughSceneVariables.g_oPack.Price)) {
+			ThroughSceneVariables.g_nIAP += ThroughSceneVariables.g_oPack.Count;
+		}
+		GameObject.Find ("GameInterupt").GetComponent<GameInterruptController> ().SavePlayerDb ();
 	}
 }

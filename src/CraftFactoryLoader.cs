@@ -74,6 +74,44 @@ public class CraftFactoryLoader : MonoBehaviour {
     }
 
     /// <summary>
+    /// ButtonCraft: spends the selected recipe's cores, adds its result to the inventory, saves and
+    /// redraws.
+    /// </summary>
+    public void Craft()
+    {
+        foreach (Transform tfChild in g_goScrollView.transform)
+        {
+            CraftPrefabController oCraft = tfChild.GetComponent<CraftPrefabController>();
+            if (oCraft.g_dbCraft.IDCraft == ThroughSceneVariables.g_nIDCraftSelected)
+            {
+                ThroughSceneVariables.g_nCore1 -= oCraft.g_dbCraft.Core1;
+                ThroughSceneVariables.g_nCore2 -= oCraft.g_dbCraft.Core2;
+                ThroughSceneVariables.g_nCore3 -= oCraft.g_dbCraft.Core3;
+                oCraft.g_dbInventory.Count += oCraft.g_dbCraft.ResultCount;
+            }
+        }
+        GameObject.Find("Database").GetComponent<InventoryDbLoader>().Save();
+        GameObject.Find("GameInterupt").GetComponent<GameInterruptController>().SavePlayerDb();
+        UpdateNumberCores();
+        UpdateList();
+    }
+
+    /// <summary>
+    /// ButtonEquipItemByCraft: equips the selected recipe's result item, as the support shop does.
+    /// </summary>
+    public void EquipItem()
+    {
+        foreach (Transform tfChild in g_goScrollView.transform)
+        {
+            CraftPrefabController oCraft = tfChild.GetComponent<CraftPrefabController>();
+            if (oCraft.g_dbCraft.IDCraft == ThroughSceneVariables.g_nIDCraftSelected)
+            {
+                SupportShopLoader.Equip(oCraft.g_dbItem.IDItem);
+            }
+        }
+    }
+
+    /// <summary>
     /// Refreshes only the entry of the selected recipe, after a craft has changed its inventory.
     /// </summary>
     public void UpdateList()

@@ -117,6 +117,15 @@ public class GearPreviewController : MonoBehaviour
         Invoke("Check", 0.7f);
     }
 
+    /// <summary>
+    /// The price button: buys the selected character and redraws, which puts a bought one in use.
+    /// </summary>
+    public void BuyMC()
+    {
+        GearShopLoader.BuySelectedMC();
+        UpdateSelectedMC();
+    }
+
     private void Check()
     {
         transform.Find("ButtonPreviewMC").GetComponent<Button>().interactable = true;

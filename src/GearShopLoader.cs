@@ -47,4 +47,52 @@ public class GearShopLoader : MonoBehaviour
         // Expects a child named "MC" plus the ID, such as MC2 for ID 2.
         tfPreview.Find("MC" + ThroughSceneVariables.g_nIDMC.ToString()).gameObject.SetActive(true);
     }
+
+    /// <summary>
+    /// ButtonMCPrice: buys the pending character, then puts it in use as ButtonMCSelect does.
+    /// </summary>
+    public void BuyMC()
+    {
+        BuySelectedMC();
+        UseMC();
+    }
+
+    /// <summary>
+    /// ButtonMCSelect: the pending character becomes the one in use, if it is unlocked.
+    /// </summary>
+    public void UseMC()
+    {
+        if (ThroughSceneVariables.g_oMCSellected.UnlockStatus == 1)
+        {
+            ThroughSceneVariables.g_nIDMC = ThroughSceneVariables.g_oMCSellected.IDMC;
+            GameObject.Find("GameInterupt").GetComponent<GameInterruptController>().SavePlayerDb();
+            UpdateSelectedMC();
+        }
+    }
+
+    /// <summary>
+    /// Buys the pending character, g_oMCSellected, if it is locked and the player has its price as
+    /// the price buttons show it (the IAP price when it has one, else the gold price): unlocks it and
+    /// saves the characters. Both price buttons buy here, then put the bought one in use, which saves
+    /// the player.
+    /// </summary>
+    public static void BuySelectedMC()
+    {
+        MCDb dbMC = ThroughSceneVariables.g_oMCSellected;
+        if (dbMC.UnlockStatus == 1 || (dbMC.IAPPrice > 0 ? dbMC.IAPPrice > ThroughSceneVariables.g_nIAP : dbMC.GoldPrice > ThroughSceneVariables.g_nGold))
+        {
+            return;
+        }
+
+        if (dbMC.IAPPrice > 0)
+        {
+            ThroughSceneVariables.g_nIAP -= dbMC.IAPPrice;
+        }
+        else
+        {
+            ThroughSceneVariables.g_nGold -= dbMC.GoldPrice;
+        }
+        dbMC.UnlockStatus = 1;
+        GameObject.Find("Database").GetComponent<MCDbLoader>().Save();
+    }
 }

@@ -9,4 +9,9 @@ public class MCDbLoader : MonoBehaviour
     {
         m_oMCDbList = DbFile.Load<MCDbs>("MCDbs.xml");
     }
+
+    public void Save ()
+    {
+        DbFile.Save("MCDbs.xml", m_oMCDbList);
+    }
 }

@@ -9,4 +9,11 @@ public class SettingSceneController : MonoBehaviour {
 		transform.Find("Sound").GetComponent<Slider>().value = ThroughSceneVariables.g_fSoundVolume;
 		transform.Find("SoundFX").GetComponent<Slider>().value = ThroughSceneVariables.g_fSoundFXVolume;
 	}
+
+	// Both sliders' handler: keeps their values as the stored volumes and saves them.
+	public void ChangeVolume () {
+		ThroughSceneVariables.g_fSoundVolume = transform.Find("Sound").GetComponent<Slider>().value;
+		ThroughSceneVariables.g_fSoundFXVolume = transform.Find("SoundFX").GetComponent<Slider>().value;
+		GameObject.Find("GameInterupt").GetComponent<GameInterruptController>().SavePlayerDb();
+	}
 }

@@ -120,6 +120,50 @@ public class SupportShopLoader : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// ButtonBuy: buys one of the selected item for its GoldUp, saves and rebuilds the list.
+    /// </summary>
+    public void BuyItem()
+    {
+        foreach (Transform tfChild in g_goScrollView.transform)
+        {
+            InventoryPrefabController oInventory = tfChild.GetComponent<InventoryPrefabController>();
+            if (oInventory.g_dbItem.IDItem == ThroughSceneVariables.g_nIDItemSelected)
+            {
+                ThroughSceneVariables.g_nGold -= oInventory.g_dbItem.GoldUp;
+                oInventory.g_dbInventory.Count++;
+            }
+        }
+        GameObject.Find("Database").GetComponent<InventoryDbLoader>().Save();
+        GameObject.Find("GameInterupt").GetComponent<GameInterruptController>().SavePlayerDb();
+        Show();
+    }
+
+    /// <summary>
+    /// ButtonEquipItem: equips the selected item and marks it in the list.
+    /// </summary>
+    public void EquipItem()
+    {
+        Equip(ThroughSceneVariables.g_nIDItemSelected);
+        UpdateEquipedItem();
+    }
+
+    /// <summary>
+    /// Makes the item the only equipped one and the player's equipped item, and saves both; the
+    /// craft factory's equip button equips through this too.
+    /// </summary>
+    public static void Equip(int p_nIDItem)
+    {
+        InventoryDbLoader oInventoryDbLoader = GameObject.Find("Database").GetComponent<InventoryDbLoader>();
+        foreach (InventoryDb oInventoryDb in oInventoryDbLoader.m_oInventoryDbList.InventoryDbList)
+        {
+            oInventoryDb.Equipt = oInventoryDb.IDItem == p_nIDItem ? 1 : 0;
+        }
+        oInventoryDbLoader.Save();
+        ThroughSceneVariables.g_nIDItemEquiped = p_nIDItem;
+        GameObject.Find("GameInterupt").GetComponent<GameInterruptController>().SavePlayerDb();
+    }
+
     public void UpdateSelectedItem()
     {
         for (int i = 0; i < g_goScrollView.transform.childCount; i++)

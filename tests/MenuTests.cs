@@ -179,6 +179,8 @@ public class MenuTests : MenuTest {
 
     [Fact]
     public void SettingsAndSoundFollowTheStoredVolumes() {
+        Database();
+        Make("GameInterupt", null, typeof(GameInterruptController));
         TSV.g_fSoundVolume = 0.3f;
         TSV.g_fSoundFXVolume = 1.5f;
         GameObject setting = Make("Setting", null, typeof(SettingSceneController));
@@ -188,10 +190,11 @@ public class MenuTests : MenuTest {
         Host.Step();
         Assert.Equal((0.3f, 1f), (sound.value, fx.value));
         Assert.Equal((0.3f, 1.5f), (music.volume, effects.volume));
-        TSV.g_fSoundVolume = 0.6f;
-        TSV.g_fSoundFXVolume = 0f;
+        (sound.value, fx.value) = (0.6f, 0f);
+        setting.GetComponent<SettingSceneController>().ChangeVolume();
         Host.Step();
-        Assert.Equal((0.6f, 0f), (music.volume, effects.volume));
+        PlayerDb p = DbFile.Load<PlayerDb>("PlayerDb.xml");
+        Assert.Equal((0.6f, 0f, 0.6f, 0f), (music.volume, effects.volume, p.SoundVolume, p.SoundFXVolume));
 
         SoundIconController icon = Make("Icon", null, typeof(Image), typeof(SoundIconController)).GetComponent<SoundIconController>();
         Sprite[] sprites = Sprites("Icon", 3);

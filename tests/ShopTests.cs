@@ -18,6 +18,7 @@ public class ShopTests : MenuTest {
     public void GearShopListsTheCharactersAndSelectingOneShowsItsPriceAndPreview() {
         MCDb[] mcs = Database().GetComponent<MCDbLoader>().m_oMCDbList.MCDbList;
         mcs[2].GoldPrice = 7;
+        Make("GameInterupt", null, typeof(GameInterruptController));
         GameObject preview = Preview();
         GameObject price = Kids(Make("ButtonMCPrice", null, typeof(Button)), "NotSelect -Unlocked -Value -IconGold -IconIAP");
         GameObject select = Kids(Make("ButtonMCSelect", null), "-Selected");
@@ -31,18 +32,29 @@ public class ShopTests : MenuTest {
 
         string Pick(int i) {
             mc[i].GetComponent<MCPrefabController>().SelectMC();
-            return $"{On(price)} {TextOf(price, "Value")} {On(select)} {Marked(mc)} {On(preview)}";
+            return $"{Usable("ButtonMCPrice")} {On(price)} {TextOf(price, "Value")} {On(select)} {Marked(mc)} {On(preview)}";
         }
-        Assert.Equal("Value,IconGold 5000  -x- MC2", Pick(1));
-        Assert.Same(mcs[1], TSV.g_oMCSellected);
-        Assert.Equal("Value,IconIAP 50  --x MC3", Pick(2));
-        Assert.Equal("Unlocked 50 Selected x-- MC1", Pick(0));
-        Assert.Equal(1, TSV.g_nIDMC);
+        string Saved() {
+            PlayerDb p = DbFile.Load<PlayerDb>("PlayerDb.xml");
+            return $"{p.Gold} {p.IAP} {p.IDMC} {On(preview)} " + string.Concat(DbFile.Load<MCDbs>("MCDbs.xml").MCDbList.Select(m => m.UnlockStatus));
+        }
+        Assert.Equal("True Value,IconGold 5000  -x- MC2", Pick(1));
+        shop.BuyMC();
+        shop.UseMC();
+        Assert.Equal((1000, 0, 1), (TSV.g_nGold, mcs[1].UnlockStatus, TSV.g_nIDMC));
+        Assert.Equal("True Value,IconIAP 50  --x MC3", Pick(2));
+        TSV.g_nIAP = 115;
+        shop.BuyMC();
+        shop.BuyMC();
+        Assert.Equal("1000 65 3 MC3 101", Saved());
+        Assert.Equal("True Unlocked 50  x-- MC1", Pick(0));
+        shop.UseMC();
+        Assert.Equal("1000 65 1 MC1 101", Saved());
     }
 
     [Fact]
     public void GearPreviewWrapsThroughTheCharactersAndUsesOrPricesEach() {
-        MCDb[] mcs = Database().GetComponent<MCDbLoader>().m_oMCDbList.MCDbList;
+        Database();
         Make("GameInterupt", null, typeof(GameInterruptController));
         Preview();
         GameObject gear = Kids(Make("GearPreview", null, typeof(Button)), "ButtonPreviewMC ButtonNextMC MCName MCCount -Unlocked -Value -IconGold -IconIAP");
@@ -66,11 +78,10 @@ public class ShopTests : MenuTest {
         Assert.Equal("Ranger|2/3 Value,IconGold True 5000 white", Shown());
         Assert.Equal(1, TSV.g_nIDMC);
 
-        mcs[1].UnlockStatus = 1;
-        oGear.PreviewMC();
-        oGear.NextMC();
+        oGear.BuyMC();
         Assert.Equal("Ranger|2/3 Unlocked False", Shown());
-        Assert.Equal((2, 2), (TSV.g_nIDMC, DbFile.Load<PlayerDb>("PlayerDb.xml").IDMC));
+        PlayerDb p = DbFile.Load<PlayerDb>("PlayerDb.xml");
+        Assert.Equal((2, 2, 0, 1), (TSV.g_nIDMC, p.IDMC, p.Gold, DbFile.Load<MCDbs>("MCDbs.xml").MCDbList[1].UnlockStatus));
         Child(gear, "ButtonPreviewMC").GetComponent<Button>().interactable = Child(gear, "ButtonNextMC").GetComponent<Button>().interactable = false;
         string Arrows() => $"{Usable("ButtonPreviewMC")} {Usable("ButtonNextMC")}";
         Host.Run(0.68f);
@@ -80,6 +91,7 @@ public class ShopTests : MenuTest {
     }
 
     static SupportShopLoader SupportShop() {
+        Make("GameInterupt", null, typeof(GameInterruptController));
         Make("ButtonBuy", null, typeof(Button));
         Label("Text", GameObject.Find("ButtonBuy"));
         Kids(Make("ButtonEquipItem", null, typeof(Button)), "-Selected");
@@ -118,31 +130,31 @@ public class ShopTests : MenuTest {
         inventory[1].Equipt = 1;
         TSV.g_nGold = 350;
         SupportShopLoader shop = SupportShop();
-        GameObject[] items = Entries(shop.g_goScrollView);
         Text buy = Child(GameObject.Find("ButtonBuy"), "Text").GetComponent<Text>();
         string Pick(int i) {
+            GameObject[] items = Entries(shop.g_goScrollView);
             items[i].GetComponent<InventoryPrefabController>().SelectInventory();
             return $"{buy.text} {Col(buy)} {Usable("ButtonBuy")} {Usable("ButtonEquipItem")} {On(GameObject.Find("ButtonEquipItem"))} {Marked(items, "IconSelected")}";
         }
-        Assert.Equal("Max red False True  x----", Pick(0));
-        Assert.Equal("300 yellow True False Selected -x---", Pick(1));
         Assert.Equal("400 red False False  --x--", Pick(2));
-        Assert.Equal(9, TSV.g_nIDItemSelected);
-
-        shop.UpdateEquipedItem();
-        Assert.Equal("8 -x---", TSV.g_nIDItemEquiped + " " + Marked(items, "IconSelected"));
-        inventory[1].Equipt = 0;
-        shop.UpdateEquipedItem();
-        Assert.Equal("0 -----", TSV.g_nIDItemEquiped + " " + Marked(items, "IconSelected"));
+        Assert.Equal("300 yellow True False Selected -x---", Pick(1));
+        shop.BuyItem();
+        Host.Step();
+        Assert.Equal((50, 3), (DbFile.Load<PlayerDb>("PlayerDb.xml").Gold, DbFile.Load<InventoryDbs>("InventoryDbs.xml").InventoryDbList[1].Count));
+        Assert.Equal("Max red False True  x----", Pick(0));
+        shop.EquipItem();
+        GameObject[] items = Entries(shop.g_goScrollView);
+        Assert.Equal("4 x---- 3/5 4 4:1 8:0 10:0 9:0 11:0", $"{TSV.g_nIDItemEquiped} {Marked(items, "IconSelected")} {TextOf(items[1], "Count")} {DbFile.Load<PlayerDb>("PlayerDb.xml").IDItemEquiped} "
+            + string.Join(" ", DbFile.Load<InventoryDbs>("InventoryDbs.xml").InventoryDbList.Select(r => $"{r.IDItem}:{r.Equipt}")));
     }
 
     [Fact]
     public void CraftFactoryListsRecipesAndAllowsCraftingOnlyWithEveryCore() {
         GameObject db = Database();
-        InventoryDb[] inventory = db.GetComponent<InventoryDbLoader>().m_oInventoryDbList.InventoryDbList;
         CraftDbs crafts = db.GetComponent<CraftDbLoader>().m_oCraftDbList;
         crafts.CraftDbList = crafts.CraftDbList.Append(new CraftDb { IDCraft = 3, IDItemResult = 99 }).ToArray();
         (TSV.g_nCore1, TSV.g_nCore2, TSV.g_nCore3) = (2, 1, 0);
+        Make("GameInterupt", null, typeof(GameInterruptController));
         Make("ButtonCraft", null, typeof(Button));
         Kids(Make("ButtonEquipItemByCraft", null, typeof(Button)), "-Selected");
         GameObject factory = Make("Factory", null);
@@ -162,22 +174,18 @@ public class ShopTests : MenuTest {
             return $"{Usable("ButtonCraft")} {Usable("ButtonEquipItemByCraft")} {On(GameObject.Find("ButtonEquipItemByCraft"))} {Marked(recipes, "IconSelected")}";
         }
         Assert.Equal("True True  x-", Pick(0));
+        loader.EquipItem();
         Assert.Equal("False False  -x", Pick(1));
         foreach ((int, int, int, bool) c in new[] { (0, 1, 1, false), (1, 0, 1, false), (1, 1, 0, false), (1, 1, 1, true) }) {
             (TSV.g_nCore1, TSV.g_nCore2, TSV.g_nCore3) = (c.Item1, c.Item2, c.Item3);
             Assert.StartsWith(c.Item4 + " ", Pick(1));
         }
-        inventory[0].Equipt = 1;
+        loader.Craft();
+        PlayerDb p = DbFile.Load<PlayerDb>("PlayerDb.xml");
+        InventoryDb[] saved = DbFile.Load<InventoryDbs>("InventoryDbs.xml").InventoryDbList;
+        Assert.Equal("0|0|0 False 1/5 0/0/0 4 1 1", $"{Texts(cores, N)} {Usable("ButtonCraft")} {TextOf(recipes[1], "CurrentCount")} {p.Core1}/{p.Core2}/{p.Core3} {p.IDItemEquiped} {saved[2].Count} {saved[0].Equipt}");
         (TSV.g_nCore1, TSV.g_nCore2) = (2, 1);
         Assert.Equal("True False Selected x-", Pick(0));
-        TSV.g_nCore2 = 0;
-        loader.UpdateNumberCores();
-        Assert.Equal("2|0|1 False", Texts(cores, N) + " " + Usable("ButtonCraft"));
-
-        inventory[0].Count = 3;
-        inventory[2].Count = 4;
-        loader.UpdateList();
-        Assert.Equal("3/5 0/5", TextOf(recipes[0], "CurrentCount") + " " + TextOf(recipes[1], "CurrentCount"));
     }
 
     static string Packs(string list, params int[] counts) =>
@@ -186,6 +194,7 @@ public class ShopTests : MenuTest {
     [Fact]
     public void CashShopShowsBothZonesTakesRemotePacksOnceAndPricesTheChosenPack() {
         Database();
+        Make("GameInterupt", null, typeof(GameInterruptController));
         GameObject view = Kids(Make("ScrollView", null), "GoldPackZone IAPPackZone");
         CashShopLoaded shop = Make("CashShop", null).AddComponent<CashShopLoaded>();
         shop.g_goScrollView = view;
@@ -214,17 +223,25 @@ public class ShopTests : MenuTest {
         Assert.Equal("True Value,IconDollar 7 ---x", Pick(3));
 
         GameObject confirm = Kids(Make("ButtonConfirm", null, typeof(Button)), "Text -IconDollar -IconIAP");
+        BuyPackDialogController dialog = null;
         string Dialog() {
             confirm.GetComponent<Button>().interactable = false;
-            Make("BuyPackDialog", null, typeof(BuyPackDialogController));
+            dialog = Make("BuyPackDialog", null, typeof(BuyPackDialogController)).GetComponent<BuyPackDialogController>();
             Host.Step();
             return $"{TextOf(confirm, "Text")} {On(confirm)} {Usable("ButtonConfirm")}";
         }
+        (int, int) Saved() => (DbFile.Load<PlayerDb>("PlayerDb.xml").Gold, DbFile.Load<PlayerDb>("PlayerDb.xml").IAP);
         Assert.Equal("7$ Text True", Dialog());
+        dialog.BuyPack();
+        Assert.Equal((1000, 10), Saved());
+        UnityEngine.Purchasing.Billing.paid = true;
+        dialog.BuyPack();
+        Assert.Equal((1000, 17), Saved());
         Pick(1);
         TSV.g_nIAP = 2;
         Assert.Equal("2 Text,IconIAP True", Dialog());
-        TSV.g_nIAP = 1;
+        dialog.BuyPack();
+        Assert.Equal((1002, 0), Saved());
         Assert.Equal("2 Text,IconIAP False", Dialog());
     }
 }
