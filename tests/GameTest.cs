@@ -21,6 +21,7 @@ public abstract class GameTest : IDisposable {
             oField.SetValue(null, oField.FieldType.IsValueType ? Activator.CreateInstance(oField.FieldType) : null);
         }
         UnityEngine.Advertisements.Advertisement.result = UnityEngine.Advertisements.ShowResult.Finished;
+        UnityEngine.Purchasing.Billing.paid = false;
     }
 
     public void Dispose() {
