@@ -79,17 +79,11 @@ public class CraftFactoryLoader : MonoBehaviour {
     /// </summary>
     public void Craft()
     {
-        foreach (Transform tfChild in g_goScrollView.transform)
-        {
-            CraftPrefabController oCraft = tfChild.GetComponent<CraftPrefabController>();
-            if (oCraft.g_dbCraft.IDCraft == ThroughSceneVariables.g_nIDCraftSelected)
-            {
-                ThroughSceneVariables.g_nCore1 -= oCraft.g_dbCraft.Core1;
-                ThroughSceneVariables.g_nCore2 -= oCraft.g_dbCraft.Core2;
-                ThroughSceneVariables.g_nCore3 -= oCraft.g_dbCraft.Core3;
-                oCraft.g_dbInventory.Count += oCraft.g_dbCraft.ResultCount;
-            }
-        }
+        CraftPrefabController oCraft = SelectedCraft();
+        ThroughSceneVariables.g_nCore1 -= oCraft.g_dbCraft.Core1;
+        ThroughSceneVariables.g_nCore2 -= oCraft.g_dbCraft.Core2;
+        ThroughSceneVariables.g_nCore3 -= oCraft.g_dbCraft.Core3;
+        oCraft.g_dbInventory.Count += oCraft.g_dbCraft.ResultCount;
         GameObject.Find("Database").GetComponent<InventoryDbLoader>().Save();
         GameObject.Find("GameInterupt").GetComponent<GameInterruptController>().SavePlayerDb();
         UpdateNumberCores();
@@ -101,14 +95,20 @@ public class CraftFactoryLoader : MonoBehaviour {
     /// </summary>
     public void EquipItem()
     {
+        SupportShopLoader.Equip(SelectedCraft().g_dbItem.IDItem);
+    }
+
+    // The list entry of the selected recipe.
+    private CraftPrefabController SelectedCraft()
+    {
         foreach (Transform tfChild in g_goScrollView.transform)
         {
-            CraftPrefabController oCraft = tfChild.GetComponent<CraftPrefabController>();
-            if (oCraft.g_dbCraft.IDCraft == ThroughSceneVariables.g_nIDCraftSelected)
+            if (tfChild.GetComponent<CraftPrefabController>().g_dbCraft.IDCraft == ThroughSceneVariables.g_nIDCraftSelected)
             {
-                SupportShopLoader.Equip(oCraft.g_dbItem.IDItem);
+                return tfChild.GetComponent<CraftPrefabController>();
             }
         }
+        return null;
     }
 
     /// <summary>
