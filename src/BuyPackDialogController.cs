@@ -4,21 +4,19 @@ using UnityEngine.Purchasing;
 
 public class BuyPackDialogController : MonoBehaviour
 {
-	// Use this for initialization
-	void Start ()
+	// Loads each time the dialog is shown, and again after a buy.
+	void OnEnable ()
 	{
 		GameObject.Find ("ButtonConfirm").transform.Find ("Text").GetComponent<Text> ().text = ThroughSceneVariables.g_oPack.Price.ToString () + "$";
 
 		// Gold packs are priced in the IAP currency and the button only becomes usable when the
 		// IAP balance covers the price; other packs are always usable.
+		GameObject.Find ("ButtonConfirm").transform.Find ("IconDollar").gameObject.SetActive (!ThroughSceneVariables.g_bIsGoldPack);
+		GameObject.Find ("ButtonConfirm").transform.Find ("IconIAP").gameObject.SetActive (ThroughSceneVariables.g_bIsGoldPack);
 		if (ThroughSceneVariables.g_bIsGoldPack) {
-			GameObject.Find ("ButtonConfirm").transform.Find ("IconDollar").gameObject.SetActive (false);
-			GameObject.Find ("ButtonConfirm").transform.Find ("IconIAP").gameObject.SetActive (true);
 			GameObject.Find ("ButtonConfirm").transform.Find ("Text").GetComponent<Text> ().text = ThroughSceneVariables.g_oPack.Price.ToString ();
 
-			if (ThroughSceneVariables.g_nIAP >= ThroughSceneVariables.g_oPack.Price) {
-				GameObject.Find ("ButtonConfirm").GetComponent<Button> ().interactable = true;
-			}
+			GameObject.Find ("ButtonConfirm").GetComponent<Button> ().interactable = ThroughSceneVariables.g_nIAP >= ThroughSceneVariables.g_oPack.Price;
 		} else {
 			GameObject.Find ("ButtonConfirm").GetComponent<Button> ().interactable = true;
 		}
@@ -37,5 +35,6 @@ public class BuyPackDialogController : MonoBehaviour
 			ThroughSceneVariables.g_nIAP += ThroughSceneVariables.g_oPack.Count;
 		}
 		GameObject.Find ("GameInterupt").GetComponent<GameInterruptController> ().SavePlayerDb ();
+		OnEnable ();
 	}
 }

@@ -6,7 +6,8 @@ using UnityEngine.UI;
 /// </summary>
 public class ResultDialogController : MonoBehaviour {
 
-	void Start () {
+	// Picks the animation each time the board is shown, as a revived player can still win.
+	void OnEnable () {
 		if (ThroughSceneVariables.g_bMissionCompleted) {
 			transform.Find("Effect").GetComponent<Spine.Unity.SkeletonAnimation>().state.SetAnimation(0,"complete_idle",true);
 		} else {

@@ -10,10 +10,15 @@ public class SettingSceneController : MonoBehaviour {
 		transform.Find("SoundFX").GetComponent<Slider>().value = ThroughSceneVariables.g_fSoundFXVolume;
 	}
 
-	// Both sliders' handler: keeps their values as the stored volumes and saves them.
-	public void ChangeVolume () {
-		ThroughSceneVariables.g_fSoundVolume = transform.Find("Sound").GetComponent<Slider>().value;
-		ThroughSceneVariables.g_fSoundFXVolume = transform.Find("SoundFX").GetComponent<Slider>().value;
+	// The Sound slider's handler: keeps its value as the music volume and saves it.
+	public void ChangeSoundVolume (float p_fVolume) {
+		ThroughSceneVariables.g_fSoundVolume = p_fVolume;
+		GameObject.Find("GameInterupt").GetComponent<GameInterruptController>().SavePlayerDb();
+	}
+
+	// The SoundFX slider's handler: keeps its value as the effects volume and saves it.
+	public void ChangeSoundFXVolume (float p_fVolume) {
+		ThroughSceneVariables.g_fSoundFXVolume = p_fVolume;
 		GameObject.Find("GameInterupt").GetComponent<GameInterruptController>().SavePlayerDb();
 	}
 }

@@ -18,6 +18,20 @@ namespace UnityEngine.Events
             foreach (UnityAction oAction in m_lsListeners.ToArray()) oAction();
         }
     }
+
+    public delegate void UnityAction<T0>(T0 p_oArg);
+
+    public class UnityEvent<T0>
+    {
+        private readonly List<UnityAction<T0>> m_lsListeners = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> p_oAction) { m_lsListeners.Add(p_oAction); }
+
+        public void Invoke(T0 p_oArg)
+        {
+            foreach (UnityAction<T0> oAction in m_lsListeners.ToArray()) oAction(p_oArg);
+        }
+    }
 }
 
 namespace UnityEngine.UI
@@ -46,12 +60,25 @@ namespace UnityEngine.UI
         internal override void OnCloned() { onClick = new ButtonClickedEvent(); }
     }
 
-    /// <summary>Its value is kept within 0 to 1.</summary>
+    /// <summary>Its value is kept within 0 to 1; a change of value, from a script too, sends onValueChanged.</summary>
     public class Slider : MonoBehaviour
     {
-        [SerializeField] private float m_fValue;
+        public class SliderEvent : Events.UnityEvent<float> { }
 
-        public float value { get { return m_fValue; } set { m_fValue = System.Math.Clamp(value, 0f, 1f); } }
+        [SerializeField] private float m_fValue;
+        public SliderEvent onValueChanged = new SliderEvent();
+
+        public float value
+        {
+            get { return m_fValue; }
+            set
+            {
+                float fValue = System.Math.Clamp(value, 0f, 1f);
+                if (fValue == m_fValue) return;
+                m_fValue = fValue;
+                onValueChanged.Invoke(fValue);
+            }
+        }
     }
 }
 

@@ -67,9 +67,10 @@ public class AdTests : GameTest {
         float fLeft = oMission.g_fTimeLeft;
         Host.Step();
         Assert.True(oMission.g_fTimeLeft < fLeft);
-        oMC.TakeDamage(1e6f);
+        oMC.transform.position += new Vector3(30, 0, 0);
         Host.Step();
         Assert.True(goResult.activeSelf);
+        Assert.Equal("complete_idle", GameObject.Find("Effect").GetComponent<Spine.Unity.SkeletonAnimation>().state.current);
     }
 
     [Fact]

@@ -187,19 +187,21 @@ public class MenuTests : MenuTest {
         Database();
         Make("GameInterupt", null, typeof(GameInterruptController));
         TSV.g_fSoundVolume = 0.3f;
-        TSV.g_fSoundFXVolume = 1.5f;
+        TSV.g_fSoundFXVolume = 0.7f;
         GameObject setting = Make("Setting", null, typeof(SettingSceneController));
+        SettingSceneController oSetting = setting.GetComponent<SettingSceneController>();
         Slider sound = Make("Sound", setting, typeof(Slider)).GetComponent<Slider>(), fx = Make("SoundFX", setting, typeof(Slider)).GetComponent<Slider>();
+        (sound.value, fx.value) = (1f, 1f);
+        sound.onValueChanged.AddListener(oSetting.ChangeSoundVolume);
+        fx.onValueChanged.AddListener(oSetting.ChangeSoundFXVolume);
         AudioSource music = Make("Music", null, typeof(AudioSource), typeof(SoundVolumeController)).GetComponent<AudioSource>();
         AudioSource effects = Make("Effects", null, typeof(AudioSource), typeof(SoundFXVolumeController)).GetComponent<AudioSource>();
         Host.Step();
-        Assert.Equal((0.3f, 1f), (sound.value, fx.value));
-        Assert.Equal((0.3f, 1.5f), (music.volume, effects.volume));
+        PlayerDb Saved() => DbFile.Load<PlayerDb>("PlayerDb.xml");
+        Assert.Equal((0.3f, 0.7f, 0.3f, 0.7f, 0.7f), (sound.value, fx.value, music.volume, effects.volume, Saved().SoundFXVolume));
         (sound.value, fx.value) = (0.6f, 0f);
-        setting.GetComponent<SettingSceneController>().ChangeVolume();
         Host.Step();
-        PlayerDb p = DbFile.Load<PlayerDb>("PlayerDb.xml");
-        Assert.Equal((0.6f, 0f, 0.6f, 0f), (music.volume, effects.volume, p.SoundVolume, p.SoundFXVolume));
+        Assert.Equal((0.6f, 0f, 0.6f, 0f), (music.volume, effects.volume, Saved().SoundVolume, Saved().SoundFXVolume));
 
         SoundIconController icon = Make("Icon", null, typeof(Image), typeof(SoundIconController)).GetComponent<SoundIconController>();
         Sprite[] sprites = Sprites("Icon", 3);

@@ -223,25 +223,28 @@ public class ShopTests : MenuTest {
         Assert.Equal("True Value,IconDollar 7 ---x", Pick(3));
 
         GameObject confirm = Kids(Make("ButtonConfirm", null, typeof(Button)), "Text -IconDollar -IconIAP");
-        BuyPackDialogController dialog = null;
+        confirm.GetComponent<Button>().interactable = false;
+        BuyPackDialogController dialog = Make("BuyPackDialog", null, typeof(BuyPackDialogController)).GetComponent<BuyPackDialogController>();
+        string Shown() => $"{TextOf(confirm, "Text")} {On(confirm)} {Usable("ButtonConfirm")}";
         string Dialog() {
-            confirm.GetComponent<Button>().interactable = false;
-            dialog = Make("BuyPackDialog", null, typeof(BuyPackDialogController)).GetComponent<BuyPackDialogController>();
+            dialog.gameObject.SetActive(false);
+            dialog.gameObject.SetActive(true);
             Host.Step();
-            return $"{TextOf(confirm, "Text")} {On(confirm)} {Usable("ButtonConfirm")}";
+            return Shown();
         }
         (int, int) Saved() => (DbFile.Load<PlayerDb>("PlayerDb.xml").Gold, DbFile.Load<PlayerDb>("PlayerDb.xml").IAP);
-        Assert.Equal("7$ Text True", Dialog());
+        Assert.Equal("7$ Text,IconDollar True", Dialog());
         dialog.BuyPack();
         Assert.Equal((1000, 10), Saved());
         UnityEngine.Purchasing.Billing.paid = true;
         dialog.BuyPack();
         Assert.Equal((1000, 17), Saved());
         Pick(1);
-        TSV.g_nIAP = 2;
+        TSV.g_nIAP = 1;
+        Assert.Equal("2 Text,IconIAP False", Dialog());
+        TSV.g_nIAP = 3;
         Assert.Equal("2 Text,IconIAP True", Dialog());
         dialog.BuyPack();
-        Assert.Equal((1002, 0), Saved());
-        Assert.Equal("2 Text,IconIAP False", Dialog());
+        Assert.Equal(((1002, 1), "2 Text,IconIAP False"), (Saved(), Shown()));
     }
 }
