@@ -45,6 +45,11 @@ public class BannerAdController : MonoBehaviour
 
 	private void LoadInterstitialAd()
 	{
+		// The interstitial it replaces is released first.
+		if (m_oInterstitialAd != null) {
+			m_oInterstitialAd.OnAdClosed -= InterstitialOnAdClose;
+			m_oInterstitialAd.Destroy ();
+		}
 		string _sAdUnitId = "YOUR_INTERSTITIAL_AD_UNIT_ID";
 		m_oInterstitialAd = new InterstitialAd (_sAdUnitId);
 		// A closed interstitial cannot be shown again, so a fresh one is loaded after each close.

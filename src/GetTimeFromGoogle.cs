@@ -95,5 +95,7 @@ public class GetTimeFromGoogle : MonoBehaviour
         {
             Debug.Log("Request ERROR! : " + www.error);
         }
+
+        www.Dispose();
     }
 }

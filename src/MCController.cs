@@ -312,13 +312,13 @@ public class MCController : MonoBehaviour
 			Move(0);
 		}
 
-		if (Input.GetKeyUp(KeyCode.I)) {
+		if (Input.GetKeyUp(KeyCode.I) && m_fSkillDamageCooldownCounter <= Time.time) {
 			SkillDamage();
 		}
-		if (Input.GetKeyUp(KeyCode.O)) {
+		if (Input.GetKeyUp(KeyCode.O) && m_fSkillSpeedCooldownCounter <= Time.time) {
 			SkillSpeed();
 		}
-		if (Input.GetKeyUp(KeyCode.P)) {
+		if (Input.GetKeyUp(KeyCode.P) && m_fSkillArmorCooldownCounter <= Time.time) {
 			SkillArmor();
 		}
 

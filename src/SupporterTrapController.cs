@@ -7,6 +7,7 @@ using UnityEngine;
 public class SupporterTrapController : MonoBehaviour {
     public GameObject g_goExplose;
     private float m_fDamage;
+    private bool m_bExploded;
 
     private void Start()
     {
@@ -33,18 +34,20 @@ public class SupporterTrapController : MonoBehaviour {
     /// </summary>
     void OnCollisionEnter2D(Collision2D p_colCollision)
     {
-        if(p_colCollision.gameObject.CompareTag("Enemy") && !p_colCollision.gameObject.GetComponent<EnemyController>().m_bIsDead)
+        if(p_colCollision.gameObject.CompareTag("Enemy") && !p_colCollision.gameObject.GetComponent<EnemyController>().m_bIsDead && !m_bExploded)
         {
             p_colCollision.gameObject.GetComponent<EnemyController>().TakeDamage(m_fDamage);
+            m_bExploded = true;
             gameObject.GetComponent<Animator>().SetTrigger("tExplose");
         }
     }
 
     void OnTriggerEnter2D(Collider2D p_colCollision)
     {
-        if(p_colCollision.gameObject.CompareTag("Enemy") && !p_colCollision.gameObject.GetComponent<EnemyController>().m_bIsDead)
+        if(p_colCollision.gameObject.CompareTag("Enemy") && !p_colCollision.gameObject.GetComponent<EnemyController>().m_bIsDead && !m_bExploded)
         {
             p_colCollision.gameObject.GetComponent<EnemyController>().TakeDamage(m_fDamage);
+            m_bExploded = true;
             gameObject.GetComponent<Animator>().SetTrigger("tExplose");
         }
             

@@ -56,5 +56,7 @@ namespace GoogleMobileAds.Api
             m_bLoaded = false;
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
+
+        public void Destroy() { m_bLoaded = false; }
     }
 }

@@ -125,6 +125,9 @@ namespace UnityEngine
         public bool isDone { get { return m_bDone; } }
         public override bool keepWaiting { get { return !m_bDone; } }
 
+        /// <summary>Nothing to release: the response is let go once read.</summary>
+        public void Dispose() { }
+
         private async Task Fetch(string p_sURL)
         {
             try
